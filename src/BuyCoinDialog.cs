@@ -1,0 +1,78 @@
+using System;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+public class BuyCoinDialog : MonoBehaviour {
+
+    public GameObject panelBuyCoin;
+    public GameObject panelBuyItem;
+    public GameObject panelBuyBomb;
+    public UILabel TotalCoin;
+    public UILabel TotalCoinBar;
+    public UILabel SopBuyTotalCoin;
+    private String INTEGRAL1 = "payMode1";
+    private String INTEGRAL2 = "payMode2";
+    private String INTEGRAL3 = "payMode3";
+    CoinDbo dbo = new CoinDbo();
+    // Use this for initialization
+    void Start () {
+        SopBuyTotalCoin.text = dbo.CoinNum () + "";
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+    public  void BuyCoins1()
+    {
+        LoadingController.gameStatus.playStatus = PlayStatus.Play;
+        panelBuyCoin.transform.localPosition = new Vector3(0f, 2500f, 831f);
+       
+          getIntegral(INTEGRAL1);
+
+    }
+    public void BuyCoins2()
+    {
+        LoadingController.gameStatus.playStatus = PlayStatus.Play;
+        panelBuyCoin.transform.localPosition = new Vector3(0f, 2500f, 831f);
+
+       getIntegral(INTEGRAL2);
+    }
+    public void BuyCoins3()
+    {
+        LoadingController.gameStatus.playStatus = PlayStatus.Play;
+        panelBuyCoin.transform.localPosition = new Vector3(0f, 2500f, 831f);
+        panelBuyBomb.transform.localPosition = new Vector3(0f, 2500f, 831f);
+
+        getIntegral(INTEGRAL3);
+    }
+    public void getIntegral(String name)
+    {
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        jo.Call(name, string.Empty);
+    }
+    public void GetIntegral(String integral) {
+        //增加金币
+        dbo.AddCoin(int.Parse(integral));
+        TotalCoin.text = dbo.CoinNum () + "";
+        TotalCoinBar.text = dbo.CoinNum () + "";
+    }
+  
+    public void BuyCoinClose()
+    {
+        panelBuyCoin.transform.localPosition = new Vector3(0f, 2500f, 831f);
+        LoadingController.gameStatus.playStatus = PlayStatus.Play;
+    }
+    public void BuyBombClose()
+    {
+        panelBuyBomb.transform.localPosition = new Vector3(0f, 2500f, 831f);
+        Animation ani = panelBuyCoin.GetComponent<Animation>();
+        ani.Play("ShowDialogBuycoins");
+    }
+    public void OnBuyCoin()
+    {
+        Animation ani = panelBuyCoin.GetComponent<Animation>();
+        LoadingController.gameStatus.playStatus = PlayStatus.Pause;
+    }
+}
