@@ -31,7 +31,18 @@ public class PanelLeaderboardController : MonoBehaviour {
 	}
 
 	void LoadRecordListByType(String strConstStr) {
-
+		foreach (Transform row in recordListRoot.transform) {
+			Destroy(row.gameObject);
+		}
+		recordListRoot.transform.DetachChildren();
+		SyvolinLocalLeaderboard board = new SyvolinLocalLeaderboard(strConstStr);
+		for (int i = 0; i < board.MyList.Count; i++) {
+			GameObject row = (GameObject)Instantiate(prefabByItem);
+			row.transform.parent = recordListRoot.transform;
+			row.transform.localPosition = new Vector3(0f, -40f * i, 0f);
+			SyvolinLocalLeaderboard.LeaderboardItemRecord record = board.MyList[i];
+			row.GetComponent<RecordItemController>().SetInfo(i + 1, record.GetName, record.GetScore, record.GetTime);
+		}
 	}
 
 	void OnEnable(){

@@ -96,7 +96,7 @@ public sealed class SyvolinHelper
         return false;
     }
 
-    public static void GotoAllGameByElleLia()
+    public static void GotoAllGameBySyvolinMe()
     {
         
     }

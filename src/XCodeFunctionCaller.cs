@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class XCodeFunctionCaller : MonoBehaviour
 {
-	public static void ElleLia_InstallAdBanner()
+	public static void SyvolinMe_InstallAdBanner()
 	{
 		// In the editor these calls return at once.
 		if ( Application.platform == RuntimePlatform.WindowsEditor ||
@@ -13,7 +13,7 @@ public class XCodeFunctionCaller : MonoBehaviour
 		
 	}
 	
-	public static void ElleLia_UninstallAdBanner()
+	public static void SyvolinMe_UninstallAdBanner()
 	{
 		if ( Application.platform == RuntimePlatform.WindowsEditor ||
 		    Application.platform == RuntimePlatform.OSXEditor )
@@ -26,7 +26,7 @@ public class XCodeFunctionCaller : MonoBehaviour
 	/// <summary>
 	/// Returns false on every platform.
 	/// </summary>
-	public static bool ElleLia_IsAdInstalled()
+	public static bool SyvolinMe_IsAdInstalled()
 	{
 		if ( Application.platform == RuntimePlatform.WindowsEditor ||
 		    Application.platform == RuntimePlatform.OSXEditor )
