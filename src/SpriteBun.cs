@@ -901,7 +901,7 @@ public class SpriteBun : MonoBehaviour
 				gridCell.Bun.Status = BunStatus.Skin;
 			}
 		}
-		if (this.Type.Effect == BunEffect.Bun || this.Type.Effect == BunEffect.Bomb || this.Type.Effect == BunEffect.Brid || this.Type.Effect == BunEffect.Colour || this.Type.Effect == BunEffect.Cross || this.Type.Effect == BunEffect.Push || this.Type.Effect == BunEffect.Second || this.Type.Effect == BunEffect.Step || this.Type.Effect == BunEffect.Score || this.Type.Effect == BunEffect.Counter || this.Type.Effect == BunEffect.Pet)
+		if (this.Type.Effect == BunEffect.Bun || this.Type.Effect == BunEffect.Bomb || this.Type.Effect == BunEffect.Brid || this.Type.Effect == BunEffect.Colour || this.Type.Effect == BunEffect.Cross || this.Type.Effect == BunEffect.Push || this.Type.Effect == BunEffect.Second || this.Type.Effect == BunEffect.Step || this.Type.Effect == BunEffect.Score || this.Type.Effect == BunEffect.Counter || this.Type.Effect == BunEffect.Pet || this.Type.Effect == BunEffect.Mud)
 		{
 			// Status is checked again because blockers above have already left Die.
 			if (this.Status == BunStatus.Die)
@@ -1043,7 +1043,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		if (this.Type.Effect == BunEffect.Bun)
 		{
-			BunTableController.Instance.SetGameTarget(BunEffect.Bun, this.Type.Set, 1);
+			BunTableController.Instance.SetGameTarget(BunEffect.Color, this.Type.Set, 1);
 			// 999 and 888 bring back the Wall or Pet that a tool was used on, at the scale saved
 			// before destruction.
 			if (this.Type.Count == 999)

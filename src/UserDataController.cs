@@ -280,6 +280,7 @@ public class UserDataController : MonoBehaviour
 		anTarget.Play("ShowTargetBar");
 		//本局游戏需要生成各种基本的棋盘，因此该启动下面代码，创建棋盘
 		BunTableController.Instance.PlayTargetboard();
+		StartCoroutine(PlayGame());
 		
 	}
 	
