@@ -19,7 +19,7 @@ public static class PlayScene
 		Resources.Register("mask ball 17", new GameObject("mask ball 17"));
 
 		Camera gameCam = Cam("Camera-Game-3D", GameLayer);
-		Camera frontCam = Cam("Camera-UIRoot3D-Front", FrontLayer);
+		Cam("Camera-UIRoot3D-Front", FrontLayer);
 		Camera uiCam = Cam("Camera-UIRoot", UILayer);
 		GameObject glcGo = new GameObject("GameLevelController");
 		GameObject ui = Layered(Scene.Obj("UIRoot"), UILayer);
@@ -222,7 +222,6 @@ public static class PlayScene
 		toolTeach.Black_Obj.SetActive(false);
 		toolTeach.Tips_Obj = Scene.Obj("ToolTeach_Tips", teachRoot, 0, 2500, 831);
 		toolTeach.Tips_Obj.AddComponent<Animation>();
-		toolTeach.Tips_Obj.AddComponent<PlaySceneTipsDown>();
 		toolTeach.TipsPanel_Obj = Scene.Obj("ToolTeach_TipsPanel", toolTeach.Tips_Obj);
 		toolTeach.TipsPanel_Obj.AddComponent<MeshRenderer>().material = new Material();
 		GameObject[] hands = new GameObject[4], walls = new GameObject[4];
@@ -289,7 +288,7 @@ public static class PlayScene
 		string[] head = new string[cols + 1];
 		head[0] = "board:";
 		List<string[]> rows = new List<string[]> { head };
-		int width = 6;
+		int width = 6, above = 0;
 		for (int y = BunTableController.normalGridRowCount - 1; y >= 0; y--)
 		{
 			string[] row = new string[cols + 1];
@@ -308,6 +307,8 @@ public static class PlayScene
 			}
 			if (rowY >= 0 && rowY <= Screen.height)
 				rows.Add(row);
+			else if (rowY > Screen.height)
+				above++;
 		}
 		if (rows.Count > 1)
 			foreach (string[] row in rows)
@@ -317,31 +318,49 @@ public static class PlayScene
 					line.Append((c ?? "").PadRight(width));
 				sb.AppendLine(line.ToString().TrimEnd());
 			}
+		if (above > 0)
+			sb.AppendLine(above + " rows above the screen");
+		if (LoadingController.curRowIndex > 0)
+			sb.AppendLine(LoadingController.curRowIndex + " rows below the screen");
+		Camera ui = GameObject.Find("Camera-UIRoot").GetComponent<Camera>();
+		sb.Append("tool bar, drag from:");
+		foreach (string t in new[] { "bomb", "cross", "color", "push", "brid" })
+			sb.Append((t == "bomb" ? " " : ", ") + t + " " + ScreenAt(ui, GameObject.Find("Sprit_" + t)));
+		GameObject rocket = GameObject.Find("Rocket");
+		sb.AppendLine(rocket == null ? "" : "; rocket ready: tap " + ScreenAt(ui, rocket));
+		foreach (GameObject ring in Engine.Objects)
+			if (ring.name == "ring_green(Clone)" && ring.activeInHierarchy)
+				sb.AppendLine("hint: tap the power tile at " + ScreenAt(glc.GameCamera, ring));
 		GameObject black = GameObject.Find("ToolTeach_Black");
 		if (black != null)
 			sb.AppendLine("tool hint: " + GameObject.Find("ToolTeach_TipsPanel").renderer.material.mainTexture.name);
 		return sb.ToString();
 	}
 
-	// A cell: its sprite, "+overlay" (counter, second/step/score), "*" hint mark, "#" in a dragged tool's area,
-	// and its status while not at rest.
+	// A cell: its sprite, "+overlay" (counter, second/step/score), "*" hint mark, "!" wrong-tap mark, "#" in a
+	// dragged tool's area, and its status while not at rest.
 	static string Cell(GridCell cell)
 	{
 		SpriteBun bun = cell.Bun;
 		string s = bun.GetComponent<tk2dSprite>().CurrentSpriteName;
 		if (bun.CornerSprite != null && bun.CornerSprite.CurrentSpriteName != "bun_empty" && bun.CornerSprite.CurrentSpriteName != "")
 			s += "+" + bun.CornerSprite.CurrentSpriteName;
-		foreach (tk2dSprite mark in bun.GetComponentsInChildren<tk2dSprite>())
-			if (mark.CurrentSpriteName == "tips_bun_2")
-			{
-				s += "*";
-				break;
-			}
+		string[] marks = System.Array.ConvertAll(bun.GetComponentsInChildren<tk2dSprite>(), m => m.CurrentSpriteName);
+		if (System.Array.IndexOf(marks, "tips_bun_2") >= 0)
+			s += "*";
+		if (System.Array.IndexOf(marks, "wrong_hit") >= 0)
+			s += "!";
 		if (cell.Frame != null && cell.Frame.GetComponent<tk2dSprite>().CurrentSpriteName == "tips_bun_2")
 			s += "#";
 		if (bun.Status != BunStatus.Yes)
 			s += "(" + bun.Status.ToString().ToLower() + ")";
 		return s;
+	}
+
+	static string ScreenAt(Camera cam, GameObject go)
+	{
+		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
 	}
 
 	static Camera Cam(string name, int layer)
@@ -382,19 +401,5 @@ public static class PlayScene
 		GameObject go = Scene.Dialog(name, parent, 831);
 		Scene.Label("Label_" + name.Substring(6), go, text, 0, 100);
 		return go;
-	}
-}
-
-// What the scene's "TipsDown" clip does: the tool hint drops onto the screen as the clip starts.
-public class PlaySceneTipsDown : MonoBehaviour
-{
-	bool playing;
-
-	void Update()
-	{
-		bool now = GetComponent<Animation>().IsPlaying("TipsDown");
-		if (now && !playing)
-			transform.localPosition = new Vector3(240, 600, 800);
-		playing = now;
 	}
 }
