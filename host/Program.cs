@@ -96,6 +96,7 @@ public static class Host
         if (go == null) { Console.WriteLine("no active object " + name); return; }
         Collider c = go.GetComponent<Collider>();
         if (c != null && !c.enabled) { Console.WriteLine(name + " is disabled"); return; }
+        if (!Scene.OnScreen(go)) { Console.WriteLine(name + " is off screen"); return; }
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 
@@ -322,15 +323,19 @@ public class DialogMotion : MonoBehaviour
     public const float Away = 2500f;
 
     string seen;
+    float seenTime;
 
-    // Moves the dialog once as each clip starts, so the scripts' own moves afterwards stay.
+    // Moves the dialog once as each clip starts (again), so the scripts' own moves afterwards stay.
     void Update()
     {
         Animation anim = GetComponent<Animation>();
         string clip = null;
         foreach (string c in new[] { "ShowDialogs", "ShowDialogBuycoins", "HideDialogs" })
             if (anim != null && anim.IsPlaying(c)) clip = c;
-        if (clip != null && clip != seen)
+        float time = clip != null ? anim[clip].time : 0f;
+        bool restarted = clip == seen && time < seenTime;
+        seenTime = time;
+        if (clip != null && (clip != seen || restarted))
         {
             Vector3 p = transform.localPosition;
             transform.localPosition = new Vector3(0, clip == "HideDialogs" ? Away : 0, p.z);

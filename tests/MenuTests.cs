@@ -175,7 +175,7 @@ public class MenuTests : IDisposable
         screen = Do("click Button-Score", "click Button-Step", "wait 0.2", "show");
         Assert.DoesNotContain("Label-ShopTitle", screen);
         Assert.Contains("Label-BuyBomb: Not enough coins", screen);
-        Do("click Button-ShopPlay", "wait 0.5");
+        Do("click Button-BuyBombClose", "click level_btn_1", "wait 0.2", "click Button-ShopPlay", "wait 0.5");
         Assert.Equal(LoadingController.targetSceneName, Engine.SceneName);
         Assert.Equal(0, LoadingController.gameStatus.currentLevel);
         Assert.Equal(110, Coins());

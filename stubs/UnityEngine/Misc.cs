@@ -16,7 +16,7 @@ namespace UnityEngine
         public AnimationClip clip;
         public List<AnimationClip> clips = new List<AnimationClip>();
         [NonSerialized] string playing;
-        [NonSerialized] double end;
+        [NonSerialized] double start, end;
 
         public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); }
         public bool Play() { return clip != null && Play(clip.name); }
@@ -24,12 +24,19 @@ namespace UnityEngine
         {
             AnimationClip c = clips.Find(x => x.name == animation) ?? (clip != null && clip.name == animation ? clip : null);
             playing = animation;
-            end = Engine.time + (c != null ? c.length : 1f);
+            start = Engine.time;
+            end = start + (c != null ? c.length : 1f);
             return true;
         }
         public bool isPlaying { get { return playing != null && Engine.time < end - 1e-6; } }
         public bool IsPlaying(string name) { return playing == name && isPlaying; }
         public void Stop() { playing = null; }
+        public AnimationState this[string name] { get { return new AnimationState { time = IsPlaying(name) ? (float)(Engine.time - start) : 0f }; } }
+    }
+
+    public class AnimationState
+    {
+        public float time;
     }
 
     public class AudioClip : Object
