@@ -8,9 +8,12 @@ using Xunit;
 
 // The board rules (GameLogic with SpriteBun and BunTableController), played in the play scene.
 [Collection("Engine")]
-public class BoardTests
+public class BoardTests : IDisposable
 {
     string dir = Path.Combine(Path.GetTempPath(), "boardtest-" + Guid.NewGuid().ToString("N"));
+
+    // The tap debounce time is game state that Engine.Reset keeps; a later test's clock starts at 0 again.
+    public void Dispose() { LoadingController.durationGameTime = 0; }
 
     // Opens level n (1-based) in the play scene and runs until the board is in play.
     void Open(int level)
