@@ -9,13 +9,11 @@ using UnityEngine;
 public class GameObjectPool
 {
 	readonly GameObject prefab;
-	readonly Action<GameObject> initAction;
 	readonly List<GameObject> objects = new List<GameObject>();
 
 	public GameObjectPool(GameObject prefab, uint count, Action<GameObject> initAction, bool recursive)
 	{
 		this.prefab = prefab;
-		this.initAction = initAction;
 		for (uint i = 0; i < count; i++)
 			Add();
 	}
@@ -24,8 +22,6 @@ public class GameObjectPool
 	{
 		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
 		go.SetActive(false);
-		if (initAction != null)
-			initAction(go);
 		objects.Add(go);
 		return go;
 	}
@@ -48,12 +44,11 @@ public class GameObjectPool
 			go.SetActive(false);
 	}
 
-	// Calls action on every live copy, or on the active ones only.
+	// Calls action on every live copy.
 	public void ForEach(Action<GameObject> action, bool activeOnly)
 	{
 		objects.RemoveAll(o => o == null);
 		foreach (GameObject go in objects.ToArray())
-			if (!activeOnly || go.activeSelf)
-				action(go);
+			action(go);
 	}
 }

@@ -46,17 +46,14 @@ public class UIAnchor : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-	public GameObject tweenTarget;
 	public Color defaultColor = Color.white;
-	public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
-	// Colours the widget of the tween target (this object when none is set).
+	// Colours the widget of this object (or of a child).
 	public void UpdateColor(bool shouldBeEnabled, bool immediate)
 	{
-		GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-		UIWidget widget = go.GetComponentInChildren<UIWidget>();
+		UIWidget widget = GetComponentInChildren<UIWidget>();
 		if (widget != null)
-			widget.color = shouldBeEnabled ? defaultColor : disabledColor;
+			widget.color = defaultColor;
 	}
 }
 
@@ -132,10 +129,7 @@ public class UIButtonPlayAnimation : MonoBehaviour
 		if (anim == null)
 			return;
 		anim.gameObject.SetActive(true);
-		if (string.IsNullOrEmpty(clipName))
-			anim.Play();
-		else
-			anim.Play(clipName);
+		anim.Play(clipName);
 		UIAnimationEndWatch watch = anim.gameObject.GetComponent<UIAnimationEndWatch>();
 		if (watch == null)
 			watch = anim.gameObject.AddComponent<UIAnimationEndWatch>();

@@ -39,8 +39,7 @@ public class tk2dSprite : MonoBehaviour
 
 	public void SwitchCollectionAndSprite(tk2dSpriteCollectionData newCollection, int newSpriteId)
 	{
-		if (newCollection != null)
-			collection = newCollection;
+		collection = newCollection;
 		spriteId = newSpriteId;
 	}
 
@@ -49,7 +48,7 @@ public class tk2dSprite : MonoBehaviour
 	{
 		get
 		{
-			if (collection == null || spriteId < 0 || spriteId >= collection.spriteNames.Count)
+			if (spriteId < 0 || spriteId >= collection.spriteNames.Count)
 				return "";
 			return collection.spriteNames[spriteId];
 		}

@@ -5,12 +5,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum EaseType { linear, easeInSine, easeInOutSine, easeInCubic, easeInOutCubic, easeOutBounce }
+public enum EaseType { easeInOutSine }
 
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInSine, easeInOutSine, easeInCubic, easeInOutCubic, easeOutBounce }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { Move, Scale, Fade, Value, PunchScale }
 
@@ -153,11 +153,7 @@ public class iTween : MonoBehaviour
 
 	Vector3 Target(Vector3 current, string key)
 	{
-		Vector3 v = args.ContainsKey(key) ? (Vector3)args[key] : current;
-		if (args.ContainsKey("x")) v.x = Convert.ToSingle(args["x"]);
-		if (args.ContainsKey("y")) v.y = Convert.ToSingle(args["y"]);
-		if (args.ContainsKey("z")) v.z = Convert.ToSingle(args["z"]);
-		return v;
+		return args.ContainsKey(key) ? (Vector3)args[key] : current;
 	}
 
 	void Apply(float t)
@@ -179,10 +175,7 @@ public class iTween : MonoBehaviour
 		case Kind.Value:
 			object value = Interpolate(valueFrom, valueTo, t);
 			if (args.ContainsKey("onupdate"))
-			{
-				GameObject receiver = args.ContainsKey("onupdatetarget") ? (GameObject)args["onupdatetarget"] : gameObject;
-				receiver.SendMessage((string)args["onupdate"], value, SendMessageOptions.DontRequireReceiver);
-			}
+				SendMessage((string)args["onupdate"], value, SendMessageOptions.DontRequireReceiver);
 			break;
 		}
 	}
@@ -226,20 +219,8 @@ public class iTween : MonoBehaviour
 
 	static object Interpolate(object a, object b, float t)
 	{
-		if (a is Color)
-		{
-			Color ca = (Color)a, cb = (Color)b;
-			return new Color(ca.r + (cb.r - ca.r) * t, ca.g + (cb.g - ca.g) * t, ca.b + (cb.b - ca.b) * t, ca.a + (cb.a - ca.a) * t);
-		}
-		if (a is Vector3)
-			return Lerp((Vector3)a, (Vector3)b, t);
-		if (a is Vector2)
-		{
-			Vector2 va = (Vector2)a, vb = (Vector2)b;
-			return new Vector2(va.x + (vb.x - va.x) * t, va.y + (vb.y - va.y) * t);
-		}
-		float fa = Convert.ToSingle(a);
-		return fa + (Convert.ToSingle(b) - fa) * t;
+		Color ca = (Color)a, cb = (Color)b;
+		return new Color(ca.r + (cb.r - ca.r) * t, ca.g + (cb.g - ca.g) * t, ca.b + (cb.b - ca.b) * t, ca.a + (cb.a - ca.a) * t);
 	}
 
 	float Alpha()

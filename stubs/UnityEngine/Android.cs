@@ -12,7 +12,6 @@ namespace UnityEngine
         static string Arg(object a) { return a is string s ? "\"" + s + "\"" : Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture); }
 
         public void Call(string methodName, params object[] args) { Console.WriteLine("[host] " + methodName + "(" + string.Join(", ", args.Select(Arg)) + ")"); }
-        public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
         public T GetStatic<T>(string fieldName)
         {
             Console.WriteLine("[host] " + fieldName);

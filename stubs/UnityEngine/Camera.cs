@@ -16,7 +16,6 @@ namespace UnityEngine
         {
             get { return created.Where(c => c.enabled && !c.destroyed && !c.gameObject.asset && c.gameObject.activeInHierarchy).ToArray(); }
         }
-        public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); } }
 
         // Screen (x, y) is world (x + camera x, y + camera y); screen z is the depth in front of the camera.
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p + transform.position; }
@@ -30,18 +29,12 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        Collider hitCollider;
-        public Vector3 point, normal;
-        public float distance;
-        public Collider collider { get { return hitCollider; } internal set { hitCollider = value; } }
+        internal Collider hitCollider;
         public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
     }
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, -1); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, -1); }
-
         // Nearest box along the ray; on a tie the box whose centre lies nearest the ray.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
@@ -64,8 +57,7 @@ namespace UnityEngine
                     if (t < best - 1e-4f || Math.Abs(t - best) <= 1e-4f && off < bestOff)
                     {
                         best = t; bestOff = off; any = true;
-                        hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = -ray.direction, distance = t };
-                        hitInfo.collider = box;
+                        hitInfo = new RaycastHit { hitCollider = box };
                     }
                 }
             }

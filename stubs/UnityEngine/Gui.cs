@@ -2,7 +2,7 @@
 // ScaleMode. What is drawn in a frame goes to Engine.GuiLog; GUI y runs from the top of the screen.
 namespace UnityEngine
 {
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill }
 
     public class GUIContent
     {
@@ -13,8 +13,7 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name = "";
-        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+        public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
     }
 
     public class GUISkin : Object { }

@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
+        Escape = 27,
+        RightArrow = 275, LeftArrow = 276, Menu = 319
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -28,13 +28,9 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && down; }
         public static bool GetButton(string buttonName) { return buttonName == "Fire1" && held; }
         public static bool GetButtonUp(string buttonName) { return buttonName == "Fire1" && up; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
         internal static void Clear() { keys.Clear(); down = false; up = false; }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's media components and assets: Animation, AnimationClip, AudioSource, AudioClip,
-// AudioListener, Light, Texture, Texture2D.
+// Light, Texture, Texture2D.
 using System;
 using System.Collections.Generic;
 
@@ -13,16 +13,14 @@ namespace UnityEngine
     // Play(name) runs for the clip's length (1 s when no clip of that name was added); isPlaying tells it.
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
         public List<AnimationClip> clips = new List<AnimationClip>();
         [NonSerialized] string playing;
         [NonSerialized] double start, end;
 
         public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); }
-        public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation)
         {
-            AnimationClip c = clips.Find(x => x.name == animation) ?? (clip != null && clip.name == animation ? clip : null);
+            AnimationClip c = clips.Find(x => x.name == animation);
             playing = animation;
             start = Engine.time;
             end = start + (c != null ? c.length : 1f);
@@ -30,7 +28,6 @@ namespace UnityEngine
         }
         public bool isPlaying { get { return playing != null && Engine.time < end - 1e-6; } }
         public bool IsPlaying(string name) { return playing == name && isPlaying; }
-        public void Stop() { playing = null; }
         public AnimationState this[string name] { get { return new AnimationState { time = IsPlaying(name) ? (float)(Engine.time - start) : 0f }; } }
     }
 
@@ -44,12 +41,12 @@ namespace UnityEngine
         public float length;
     }
 
-    // Plays (as state only) while enabled on an active object; playOnAwake starts the clip on activation.
+    // Plays (as state only) while enabled on an active object; the clip starts on activation (play on awake).
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float pitch = 1f, maxDistance = 500f;
-        public bool loop, playOnAwake = true;
+        public bool loop;
         [NonSerialized] bool playing, live;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = live && clip != null; }
@@ -58,13 +55,11 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         internal void Activate(bool on)
         {
-            if (on && !live && playOnAwake) playing = clip != null;
+            if (on && !live) playing = clip != null;
             if (!on) playing = false;
             live = on;
         }
     }
-
-    public class AudioListener : Behaviour { }
 
     public class Light : Behaviour
     {
@@ -78,7 +73,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 }

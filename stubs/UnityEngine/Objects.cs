@@ -27,24 +27,17 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original); }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
-        }
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool self = true, asset, keep;
+        internal bool self = true, asset;
         public int layer;
-        public string tag = "Untagged";
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
@@ -110,18 +103,17 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(list, includeInactive);
+            Collect(list);
             return list.ToArray();
         }
-        void Collect<T>(List<T> list, bool includeInactive)
+        void Collect<T>(List<T> list)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!activeInHierarchy) return;
             list.AddRange(GetComponents<T>());
-            foreach (Transform child in transform.children) child.gameObject.Collect(list, includeInactive);
+            foreach (Transform child in transform.children) child.gameObject.Collect(list);
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -149,7 +141,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
     }
 
     public class Component : Object
@@ -157,25 +148,17 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool active { get { return gameObject.active; } set { gameObject.active = value; } }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 
         public Renderer renderer { get { return gameObject.renderer; } }
         public Collider collider { get { return gameObject.collider; } }
         public AudioSource audio { get { return gameObject.audio; } }
-        public Animation animation { get { return gameObject.animation; } }
     }
 
     public class Behaviour : Component
@@ -188,18 +171,16 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
         internal double until;
         internal int frame;
@@ -263,7 +244,6 @@ namespace UnityEngine
             ls = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             Engine.Sync(gameObject);
         }
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
