@@ -63,10 +63,11 @@ public static class PlayScene
 		drag[4] = ToolSprite("Sprit_brid", bottom, 420, 5, "brid_0", uiCam);
 		GameObject bridSparks = Scene.Sprite("BridSparks", bottom, "brid_sparks", 510, 940).gameObject;
 		GameObject bridLightn = Scene.Sprite("BridLightn", bottom, "brid_lightn", 510, 940).gameObject;
-		GameObject rocket = Scene.Sprite("Rocket", bottom, "rocket_ready", 130, 1550).gameObject;
-		rocket.transform.localPosition += new Vector3(0, 0, 700);
-		rocket.AddComponent<BoxCollider>().size = new Vector3(60, 60, 1);
-		RocketLogic rocketLogic = rocket.AddComponent<RocketLogic>();
+		// RocketLogic and the collider the tap hits stay active; the "Rocket" sprite that it hides is their child.
+		GameObject rocketButton = Scene.Obj("Button-Rocket", bottom, 130, 1550, 700);
+		rocketButton.AddComponent<BoxCollider>().size = new Vector3(60, 60, 1);
+		GameObject rocket = Scene.Sprite("Rocket", rocketButton, "rocket_ready").gameObject;
+		RocketLogic rocketLogic = rocketButton.AddComponent<RocketLogic>();
 		rocketLogic.parentCamera = uiCam;
 		rocketLogic.rocketArray = new UISprite[8];
 		for (int i = 0; i < 8; i++)

@@ -161,19 +161,23 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
-    public void AFullRocketMeterLaunchesRocketsOnATap()
+    public void AFullRocketMeterLaunchesRocketsThatClearBunsOnATap()
     {
-        Open(1);
+        Open(2);
         LoadingController.rocketScore = 990;
         Pair(3, 4);
         string show = Do("tap " + At(Show(), 3, 4), "wait 2", "show");
         Assert.Contains("rocket_progress: rocket_100", show);
         Assert.Contains("Rocket: rocket_ready", show);
-        ulong score = LoadingController.gameStatus.totalScore;
+        Assert.Contains("goals Color Red 2/12", show);
+        for (int i = 0; i < 8; i++)
+            for (int j = 0; j < 9; j++)
+                BunTableController.Instance.GetGridCellByXY(i, j).Bun.Type = new TypeSet(BunEffect.Bun, BunType.Red, BunAction.Move, 0);
         show = Do("tap 40 650", "wait 3", "show");
         Assert.Contains("rocket_progress: rocket_0", show);
         Assert.DoesNotContain("Rocket: rocket_ready", show);
-        Assert.True(LoadingController.gameStatus.totalScore > score);
+        Assert.Matches("goals Color Red ([3-9]|10)/12", show);
+        Assert.DoesNotContain("bun_empty", show);
         Assert.Equal(0, LoadingController.runingBunCount);
     }
 
