@@ -37,6 +37,7 @@ public static class MenuScenes
         light.AddComponent<Light>();
         light.AddComponent<LightAnimationEffectController>();
 
+        // Made before the check boxes, so that its Start sets their saved state before theirs tell it back.
         GameObject ctl = Scene.Obj("MainMenuControllerRoot");
         MainMenuController menu = ctl.AddComponent<MainMenuController>();
         AudioSource music = Scene.Audio(ctl);

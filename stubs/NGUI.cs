@@ -78,9 +78,9 @@ public class UICheckbox : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 
-	bool mChecked;
+	bool mChecked, mStarted;
 
-	// A change shows or hides the check mark and sends functionName with the new state to eventReceiver.
+	// A change shows or hides the check mark and, once started, sends functionName with the new state to eventReceiver.
 	public bool isChecked
 	{
 		get { return mChecked; }
@@ -90,8 +90,8 @@ public class UICheckbox : MonoBehaviour
 				return;
 			mChecked = value;
 			ShowCheck();
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+			if (mStarted)
+				Notify();
 		}
 	}
 
@@ -99,6 +99,19 @@ public class UICheckbox : MonoBehaviour
 	{
 		mChecked = startsChecked;
 		ShowCheck();
+	}
+
+	// Tells the receiver the state that the scene or a script set before the start.
+	void Start()
+	{
+		mStarted = true;
+		Notify();
+	}
+
+	void Notify()
+	{
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void ShowCheck()

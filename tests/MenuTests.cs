@@ -54,14 +54,20 @@ public class MenuTests : IDisposable
     public void MusicAndSoundBoxesStoreTheirState()
     {
         Start();
+        Assert.Contains("levels_music playing", Do("click ButtonPlay", "wait 0.5", "show"));
+        Do("key Escape", "wait 0.5");
         Assert.Contains("menu_music stopped", Do("click Checkbox-Sound", "show"));
         Assert.Equal(0, PlayerPrefs.GetInt("isMutedBg", 1));
         Assert.Contains("menu_music playing", Do("click Checkbox-Sound", "show"));
         Assert.Equal(1, PlayerPrefs.GetInt("isMutedBg", 0));
-        Do("click Checkbox-Music", "wait 5.5");
+        Do("click Checkbox-Sound", "click Checkbox-Music", "wait 5.5");
         Assert.Equal(1, PlayerPrefs.GetInt("isMuted", 0));
         Start();
-        Assert.Contains("Checkbox-Music: [x]", Do("show"));
+        string screen = Do("show");
+        Assert.Contains("Checkbox-Music: [x]", screen);
+        Assert.Contains("Checkbox-Sound: [x]", screen);
+        Assert.Contains("menu_music stopped", screen);
+        Assert.Contains("levels_music stopped", Do("click ButtonPlay", "wait 0.5", "show"));
     }
 
     [Fact]
@@ -206,23 +212,24 @@ public class MenuTests : IDisposable
     [Fact]
     public void SubLevelScreenOpensItsLevelsAndStartsOneThroughTheCart()
     {
-        Saved(() => PlayerPrefs.SetString("Level_Star_Data_UI_Yse0", "900_3"));
+        Saved(() => { for (int i = 0; i < 5; i++) PlayerPrefs.SetString("Level_Star_Data_UI_Yse" + i, "900_3"); });
         Start();
         string screen = Do("click ButtonTimeAttack", "wait 1", "show");
         Assert.Equal("SubLevels", Engine.SceneName);
-        Assert.Equal(2, screen.Split('\n').Count(l => l.Contains("DrawTexture sublevel_open")));
+        Assert.Equal(6, screen.Split('\n').Count(l => l.Contains("DrawTexture sublevel_open")));
         Assert.Contains("DrawTexture star_yes", screen);
         Do("key RightArrow", "wait 2");
         Assert.Equal(1, LevelManager.currentSubLevelPage);
         Do("key LeftArrow", "wait 2");
-        Do("tap 187 682");   // level 2
+        Do("tap 75 562");   // level 5, under the double item of the shop that it opens
         screen = Do("show");
         Assert.Contains("DrawTexture shop_sure", screen);
+        Assert.Equal(0, LoadingController.currentCoinBuyUse);
         Do("tap 115 452", "tap 115 322");   // the bomb into its cart; the balloon is beyond the coins left
         Assert.Equal(100, LoadingController.currentCoinBuyUse);
         Do("tap 240 092", "wait 1");   // sure
         Assert.Equal(LoadingController.targetSceneName, Engine.SceneName);
-        Assert.Equal(1, LoadingController.gameStatus.currentLevel);
+        Assert.Equal(4, LoadingController.gameStatus.currentLevel);
         Assert.Equal(1, new CoinDbo().GetToolNumByName(CoinDbo.KEY_TOOL_BOMB));
         Assert.Equal(10, Coins());
     }

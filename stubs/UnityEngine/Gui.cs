@@ -27,6 +27,16 @@ namespace UnityEngine
         static string R(Rect r) { return string.Format("{0:F0},{1:F0} {2:F0}x{3:F0}", r.x, r.y, r.width, r.height); }
         static void Log(string what) { Engine.GuiLog.Add(what); }
 
+        // The control that took the current press, known by its rect as Unity knows its hot control: only it sees
+        // the press, and those drawn after it see none. A new press clears it.
+        internal static Rect? hot;
+        static bool Take(Rect position, bool pressed)
+        {
+            if (!pressed || (hot != null && !hot.Equals(position))) return false;
+            hot = position;
+            return true;
+        }
+
         public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
         {
@@ -37,14 +47,14 @@ namespace UnityEngine
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
             Log("Button \"" + content.text + "\" " + R(position));
-            return Input.down && position.Contains(Mouse(Input.mousePosition));
+            return Take(position, Input.down && position.Contains(Mouse(Input.mousePosition)));
         }
         // True in every frame the mouse is held on it, from a press that began inside it.
         public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, new GUIContent(text), style); }
         public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style)
         {
             Log("RepeatButton \"" + content.text + "\" " + R(position));
-            return Input.held && position.Contains(Mouse(Input.pressPosition)) && position.Contains(Mouse(Input.mousePosition));
+            return Take(position, Input.held && position.Contains(Mouse(Input.pressPosition)) && position.Contains(Mouse(Input.mousePosition)));
         }
     }
 }
