@@ -16,7 +16,6 @@ public static class MenuScenes
     {
         AudioClip clip = new AudioClip();
         clip.name = name;
-        clip.length = 1f;
         return clip;
     }
 
@@ -42,7 +41,6 @@ public static class MenuScenes
         MainMenuController menu = ctl.AddComponent<MainMenuController>();
         AudioSource music = Scene.Audio(ctl);
         music.clip = Clip("menu_music");
-        music.loop = true;
 
         GameObject root = Root();
         UISprite bg = Scene.Sprite("Sprite-Background", root, "menu_bg");

@@ -29,8 +29,6 @@ public static class Host
         {
             Quit = false;
             Engine.Reset(saveFolder);
-            Screen.width = 480;
-            Screen.height = 800;
             Engine.SceneBuilders.Clear();
             Engine.SceneBuilders["Loading"] = MenuScenes.Loading;
             Engine.SceneBuilders["LevelMain"] = MenuScenes.LevelMain;

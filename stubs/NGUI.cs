@@ -217,7 +217,6 @@ public static class NGUITools
 			return null;
 		if (source == null)
 			source = new GameObject("NGUITools.PlaySound").AddComponent<AudioSource>();
-		source.pitch = pitch;
 		source.PlayOneShot(clip, volume);
 		return source;
 	}

@@ -76,6 +76,12 @@ public class PlayTests : IDisposable
         show = Show();
         Assert.Equal(9, Board(show).Length);
         Assert.Contains("5 rows below the screen", show);
+        Pair(0, 0);
+        BunTableController.Instance.GetGridCellByXY(0, 13).Bun.Type = new TypeSet(BunEffect.Cross, BunType.Other, BunAction.Move, 0);
+        show = Do("tap " + At(show, 0, 8), "wait 3", "show");
+        Assert.Equal(4, LoadingController.curRowIndex);
+        Assert.Contains("4 rows below the screen", show);
+        Assert.Equal(0, LoadingController.runingBunCount);
     }
 
     [Fact]
@@ -92,10 +98,11 @@ public class PlayTests : IDisposable
         Assert.Equal(new[] { "bun_green", "bun_orange" }, Board(show)[4].Skip(3).Take(2));
         Assert.Equal(20, LoadingController.rocketScore);
         Assert.Equal(20, LoadingController.bridScore);
+        Assert.Equal(0, LoadingController.runingBunCount);
     }
 
     [Fact]
-    public void IdlingAfterAMoveMarksAGroupToTap()
+    public void IdlingAfterAMoveMarksAGroupToTapAndNoGroupLeftEndsTheGame()
     {
         Open(1);
         Pair(3, 4);
@@ -106,6 +113,8 @@ public class PlayTests : IDisposable
             show = Do("wait 0.5", "show");
         Assert.Equal(new[] { "bun_red*", "bun_red*" }, Board(show)[0].Take(2));
         Assert.Equal(2, show.Count(c => c == '*'));
+        BunTableController.Instance.GetGridCellByXY(0, 0).Bun.Type = new TypeSet(BunEffect.Bun, BunType.Blue, BunAction.Move, 0);
+        Assert.Contains("Label_GameOver: Game over", Do("wait 3", "show"));
     }
 
     [Fact]

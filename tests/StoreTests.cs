@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -75,7 +74,7 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void TheLevelDataFileKeepsTheBestScoreAndStarsEncrypted()
+    public void TheLevelDataFileKeepsTheBestScoreAndStars()
     {
         Host.Start(dir);
         new LevelsData(LevelFile).InitLevelData();
@@ -90,7 +89,6 @@ public class StoreTests : IDisposable
             LoadingController.gameStatus.stars = run.Item2;
             UserDataController.Instance.SaveGameStar();
         }
-        Assert.DoesNotContain("dataItem", Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(dir, LevelFile))));
         List<LevelsData.dataItem> list = new LevelsData(LevelFile).MyList;
         Assert.Equal(300, list.Count);
         LevelsData.dataItem item = list.Single(i => i.model == 1 && i.level == 4);

@@ -38,15 +38,13 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length;
     }
 
     // Plays (as state only) while enabled on an active object; the clip starts on activation (play on awake).
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1f, maxDistance = 500f;
-        public bool loop;
+        public float maxDistance = 500f;
         [NonSerialized] bool playing, live;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = live && clip != null; }
