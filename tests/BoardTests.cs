@@ -8,17 +8,8 @@ using Xunit;
 
 // The board rules (GameLogic with SpriteBun and BunTableController), played in the play scene.
 [Collection("Engine")]
-public class BoardTests : IDisposable
+public class BoardTests : EngineTest
 {
-    string dir = Path.Combine(Path.GetTempPath(), "boardtest-" + Guid.NewGuid().ToString("N"));
-
-    // The tap debounce time is game state that Engine.Reset keeps; a later test's clock starts at 0 again.
-    public void Dispose()
-    {
-        LoadingController.durationGameTime = 0;
-        Directory.Delete(dir, true);
-    }
-
     // Opens level n (1-based) in the play scene and runs until the board is in play.
     void Open(int level)
     {

@@ -1,20 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The menu-side jobs, each played from the start through the host's scene builders and its commands.
 [Collection("Engine")]
-public class MenuTests : IDisposable
+public class MenuTests : EngineTest
 {
-    string dir = Path.Combine(Path.GetTempPath(), "menutest-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose() { Directory.Delete(dir, true); }
-
     string Start() { return Host.Start(dir); }
-    static string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
-    static int Coins() { return new CoinDbo().CoinNum(); }
 
     // Sets preferences in the save folder before the game starts.
     void Saved(Action set)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -7,14 +6,8 @@ using Xunit;
 
 // The play-scene jobs, each played through the host's play scene builder and its commands, aimed by `show`.
 [Collection("Engine")]
-public class PlayTests : IDisposable
+public class PlayTests : EngineTest
 {
-    string dir = Path.Combine(Path.GetTempPath(), "playtest-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose() { Directory.Delete(dir, true); }
-
-    static string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
-    static int Coins() { return new CoinDbo().CoinNum(); }
     static string Show() { return Host.Run("show"); }
 
     // Opens level n (1-based) from the start, the levels before it solved, and runs until the board is in play.
@@ -44,6 +37,11 @@ public class PlayTests : IDisposable
     {
         return show.Substring(show.IndexOf("board:")).Split('\n').Skip(1).Where(l => l.StartsWith("y="))
             .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()).Reverse().ToArray();
+    }
+
+    static void Set(int x, int y, BunEffect effect, BunType type)
+    {
+        BunTableController.Instance.GetGridCellByXY(x, y).Bun.Type = new TypeSet(effect, type, BunAction.Move, 0);
     }
 
     // Makes cells (x, y) and (x + 1, y) a red pair among buns that form no group.
@@ -77,7 +75,7 @@ public class PlayTests : IDisposable
         Assert.Equal(9, Board(show).Length);
         Assert.Contains("5 rows below the screen", show);
         Pair(0, 0);
-        BunTableController.Instance.GetGridCellByXY(0, 13).Bun.Type = new TypeSet(BunEffect.Cross, BunType.Other, BunAction.Move, 0);
+        Set(0, 13, BunEffect.Cross, BunType.Other);
         show = Do("tap " + At(show, 0, 8), "wait 3", "show");
         Assert.Equal(4, LoadingController.curRowIndex);
         Assert.Contains("4 rows below the screen", show);
@@ -113,7 +111,7 @@ public class PlayTests : IDisposable
             show = Do("wait 0.5", "show");
         Assert.Equal(new[] { "bun_red*", "bun_red*" }, Board(show)[0].Take(2));
         Assert.Equal(2, show.Count(c => c == '*'));
-        BunTableController.Instance.GetGridCellByXY(0, 0).Bun.Type = new TypeSet(BunEffect.Bun, BunType.Blue, BunAction.Move, 0);
+        Set(0, 0, BunEffect.Bun, BunType.Blue);
         Assert.Contains("Label_GameOver: Game over", Do("wait 3", "show"));
     }
 
@@ -127,7 +125,7 @@ public class PlayTests : IDisposable
         GridCell cage = BunTableController.Instance.GetGridCellByXY(x, y);
         int side = x < 6 ? 1 : -1;
         for (int i = 1; i <= 2; i++)
-            BunTableController.Instance.GetGridCellByXY(x + side * i, y).Bun.Type = new TypeSet(BunEffect.Bun, cage.Type.Set, BunAction.Move, 0);
+            Set(x + side * i, y, BunEffect.Bun, cage.Type.Set);
         show = Do("tap " + At(show, x + side, y), "wait 2", "show");
         Assert.Matches("goals Cage [1-5]/5", show);
         Assert.Equal(BunEffect.Bun, cage.Type.Effect);
@@ -181,7 +179,7 @@ public class PlayTests : IDisposable
         Assert.Contains("goals Color Red 2/12", show);
         for (int i = 0; i < 8; i++)
             for (int j = 0; j < 9; j++)
-                BunTableController.Instance.GetGridCellByXY(i, j).Bun.Type = new TypeSet(BunEffect.Bun, BunType.Red, BunAction.Move, 0);
+                Set(i, j, BunEffect.Bun, BunType.Red);
         show = Do("tap 40 650", "wait 3", "show");
         Assert.Contains("rocket_progress: rocket_0", show);
         Assert.DoesNotContain("Rocket: rocket_ready", show);

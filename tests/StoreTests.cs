@@ -8,15 +8,9 @@ using Xunit;
 
 // The stores (coins and tools, level results, level data file, local leaderboard) and the effect components.
 [Collection("Engine")]
-public class StoreTests : IDisposable
+public class StoreTests : EngineTest
 {
-    string dir = Path.Combine(Path.GetTempPath(), "storetest-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose() { Directory.Delete(dir, true); }
-
-    static string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
     const string LevelFile = "level062318100.data";   // the file name of the level data in Const
-    static int Coins() { return new CoinDbo().CoinNum(); }
 
     // The rects (x, y, w, h) of each texture of that name that OnGUI drew in the last frame.
     static float[][] Drawn(string name)
