@@ -22,13 +22,6 @@ public class BoardTests : EngineTest
         Assert.Equal(PlayStatus.Play, LoadingController.gameStatus.playStatus);
     }
 
-    static GridCell Cell(int x, int y) { return BunTableController.Instance.GetGridCellByXY(x, y); }
-
-    static void Set(int x, int y, BunEffect effect, BunType type, BunAction action = BunAction.Move, int count = 0)
-    {
-        Cell(x, y).Bun.Type = new TypeSet(effect, type, action, count);
-    }
-
     // Colours on screen that form no group: side neighbours always differ.
     static BunType Pattern(int x, int y) { return (BunType)((x + 2 * y) % 5 + 1); }
 

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 
-// What the test classes share: a fresh save folder for the engine, deleted afterwards, and the host's commands.
+// What the test classes share: a fresh save folder for the engine, deleted afterwards, and the host's commands, the board's cells.
 public abstract class EngineTest : IDisposable
 {
     protected readonly string dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
@@ -16,4 +16,12 @@ public abstract class EngineTest : IDisposable
 
     protected static string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
     protected static int Coins() { return new CoinDbo().CoinNum(); }
+
+    // A cell of the board in play, and the tile set on its bun.
+    protected static GridCell Cell(int x, int y) { return BunTableController.Instance.GetGridCellByXY(x, y); }
+
+    protected static void Set(int x, int y, BunEffect effect, BunType type, BunAction action = BunAction.Move, int count = 0)
+    {
+        Cell(x, y).Bun.Type = new TypeSet(effect, type, action, count);
+    }
 }

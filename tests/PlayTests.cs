@@ -39,18 +39,13 @@ public class PlayTests : EngineTest
             .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()).Reverse().ToArray();
     }
 
-    static void Set(int x, int y, BunEffect effect, BunType type)
-    {
-        BunTableController.Instance.GetGridCellByXY(x, y).Bun.Type = new TypeSet(effect, type, BunAction.Move, 0);
-    }
-
     // Makes cells (x, y) and (x + 1, y) a red pair among buns that form no group.
     static void Pair(int x, int y)
     {
         for (int i = 0; i < 8; i++)
             for (int j = LoadingController.curRowIndex; j < LoadingController.gameSize.rows; j++)
             {
-                SpriteBun bun = BunTableController.Instance.GetGridCellByXY(i, j).Bun;
+                SpriteBun bun = Cell(i, j).Bun;
                 bun.Type = new TypeSet(BunEffect.Bun, j == y && (i == x || i == x + 1) ? BunType.Red : (BunType)((i + 2 * j) % 4 + 1), BunAction.Move, 0);
                 bun.SetBunImage();
             }
@@ -122,7 +117,7 @@ public class PlayTests : EngineTest
         string show = Show();
         string[][] board = Board(show);
         int y = Array.FindIndex(board, r => r.Any(c => c.StartsWith("cage_"))), x = Array.FindIndex(board[y], c => c.StartsWith("cage_"));
-        GridCell cage = BunTableController.Instance.GetGridCellByXY(x, y);
+        GridCell cage = Cell(x, y);
         int side = x < 6 ? 1 : -1;
         for (int i = 1; i <= 2; i++)
             Set(x + side * i, y, BunEffect.Bun, cage.Type.Set);
