@@ -165,10 +165,10 @@ public static class PlayScene
 		Scene.Audio(clear);
 		UILabel clearScore = Scene.Label("TotalStarNumber", Scene.Obj("StageClear", clear, 0, 60), "");
 		UISprite[] grades = { Scene.Sprite("Grade-Left", clear, "", -80, 120), Scene.Sprite("Grade-Center", clear, "", 0, 140), Scene.Sprite("Grade-Right", clear, "", 80, 120) };
-		Scene.Obj("Group-StageClear-Buttons", clear);
-		GameObject quitBtn = Scene.Button("Button-StageClear_Quit", clear, glcGo, "SaveAndQuitGameStageClear", -120, -120);
-		GameObject retryBtn = Scene.Button("Button-StageClear_Retry", clear, glcGo, "QuitGame", 0, -120);
-		GameObject nextBtn = Scene.Button("Button-StageClear_Next", clear, glcGo, "OnStageClearHided", 120, -120);
+		GameObject clearButtons = Scene.Obj("Group-StageClear-Buttons", clear);
+		GameObject quitBtn = Scene.Button("Button-StageClear_Quit", clearButtons, glcGo, "SaveAndQuitGameStageClear", -120, -120);
+		GameObject retryBtn = Scene.Button("Button-StageClear_Retry", clearButtons, glcGo, "QuitGame", 0, -120);
+		GameObject nextBtn = Scene.Button("Button-StageClear_Next", clearButtons, glcGo, "OnStageClearHided", 120, -120);
 		DialogStageClearController dsc = clear.AddComponent<DialogStageClearController>();
 		dsc.audioClipStageClear = new AudioClip { name = "stage_clear" };
 		dsc.audioClipGotScore = new AudioClip { name = "got_score" };

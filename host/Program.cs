@@ -302,14 +302,14 @@ public static class Scene
         return go;
     }
 
-    // Whether the object's position lies on the screen of a camera that draws its layer.
+    // Whether the object's position lies on the screen of a camera that draws its layer, in front of it.
     public static bool OnScreen(GameObject go)
     {
         foreach (Camera cam in UnityEngine.Camera.allCameras)
         {
             if ((cam.cullingMask & (1 << go.layer)) == 0) continue;
             Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-            return p.x >= -1 && p.x <= Screen.width + 1 && p.y >= -1 && p.y <= Screen.height + 1;
+            return p.x >= -1 && p.x <= Screen.width + 1 && p.y >= -1 && p.y <= Screen.height + 1 && p.z >= 0;
         }
         return true;
     }

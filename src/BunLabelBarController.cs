@@ -87,15 +87,14 @@ public class BunLabelBarController : MonoBehaviour
 		go.transform.localPosition = new Vector3( UI_pos.x + 89f, 
 		                                         UI_pos.y + 46f,
 		                                         this.gameObject.transform.position.z);
-		go.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+		go.transform.localRotation = Quaternion.identity;
 		go.gameObject.transform.localScale = new Vector3(25f, 25f, 1);
 		UILabel label = go.GetComponent<UILabel>();
 
 		if(isDoubled)
 		{
-			// In the doubled case the new text is appended to whatever the pooled label already
-			// holds; a score of 40 adds "+20X2".
-			label.text = label.text + "+" + (score/2) + "X2";
+			// In the doubled case a score of 40 shows "+20X2".
+			label.text = "+" + (score/2) + "X2";
 		}
 		else
 		{
@@ -148,13 +147,13 @@ public class BunLabelBarController : MonoBehaviour
 		comboTip.transform.localPosition = new Vector3(middle_V.x-this.gameObject.transform.parent.parent.position.x, 
 		                                              middle_V.y,
 		                                               830f);
-		comboTip.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+		comboTip.transform.localRotation = Quaternion.identity;
 		comboTip.gameObject.transform.localScale = new Vector3(38f, 38f, 1);
 		comboTip.GetComponent<UILabel>().text = comboNum;
 		comboTip.SetActive(true);
 
 		// Shrinking first and then growing in the completion callback chain into HideComboLabel,
-		// which passes the banner to Destroy.
+		// which hides the banner for the next combo.
 		iTween.ScaleTo(comboTip.gameObject,iTween.Hash("scale", new Vector3(13f, 15.5f, 1), 
 		                                               "time", 0.333f, 
 		                                               "oncomplete", "ShowComboLabelCompleted",
@@ -171,10 +170,8 @@ public class BunLabelBarController : MonoBehaviour
 	
 	void HideComboLabel()
 	{
+		// comboTip is the same object each time, so it is only hidden, not destroyed.
 		comboTip.gameObject.SetActive(false);
-		// comboTip is the same object each time, so once it is destroyed later calls to
-		// ShowComboTip reach a destroyed object.
-		Destroy(comboTip, Const.TimeEffectDestoryDelay);
 	}
 	
 	IEnumerator DestroyLabel(GameObject go, float delay)

@@ -159,7 +159,7 @@ public class BunTableController : MonoBehaviour
 	public void PlayBoosterfire()
 	{
 		audio.maxDistance = this.maxDistance;
-		audio.PlayOneShot(this.audioClipRollingAward, volume);			
+		audio.PlayOneShot(this.audioClipBoosterfire, volume);			
 	}
 	public AudioClip audioClipBoosterfire;
 	

@@ -240,8 +240,8 @@ public class DialogStageClearController : MonoBehaviour
 		float timeWait = 0.4567f;
 		float timeAni = 0.2345f;
 		PlayEffectByGotScore();
-		PlayEffectByGotScore();
 		PlayEffectByStageClear();
         yield return new WaitForSeconds(1.2345f);
+		SetButtonEnable();
     }
 }

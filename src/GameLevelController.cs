@@ -104,7 +104,7 @@ public class GameLevelController : MonoBehaviour
 		}
 		for (int i =0; i<7; i++)
 		{
-			gsItems[i].gridWidth = (normalScreenWidth - normalBoardWidth*2)/gsItems[i].columns;//基于640得的
+			gsItems[i].gridWidth = (normalScreenWidth - normalBoardWidth*2)/(float)gsItems[i].columns;//基于640得的
 			gsItems[i].bunScale = gsItems[i].gridWidth/normalBunWidth;
 		}
 		Application.targetFrameRate = 60;
@@ -953,7 +953,7 @@ public class GameLevelController : MonoBehaviour
 		int r = (int)json["row"];
 		int c = (int)json["col"];
 		
-		float w = (normalScreenWidth - normalBoardWidth*2)/c;
+		float w = (normalScreenWidth - normalBoardWidth*2)/(float)c;
 		float bunScale = w/(normalBunWidth);
 
 		GameSizeItem gsC  = new GameSizeItem(c,r,w,bunScale,5);
@@ -1055,6 +1055,7 @@ public class GameLevelController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.2f);
 		shadeBackGround.enabled = false;
+		shadeAlpha = 0f;
 	}
 	
 	void OnApplicationPause(bool pause)

@@ -52,6 +52,7 @@ public class GuiDrag : MonoBehaviour
         if (LastTouchTime > 0
             && Time.time - LastTouchTime > 0.5f)
         {
+            LastTouchTime = 0;
             background.depth = orginalDepth;
             gameObject.transform.localPosition = orginalPos;
             gameObject.transform.localScale = orginalScl;

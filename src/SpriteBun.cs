@@ -322,7 +322,7 @@ public class SpriteBun : MonoBehaviour
 						}
 						else
 						{
-							this.Type = new TypeSet(BunEffect.Bomb, BunType.Other, BunAction.Move, 0);
+							this.Type = new TypeSet(BunEffect.Bomb, BunType.Other, BunAction.Move, 1);
 						}
 						break;
 					case BunEffect.Colour:
@@ -338,7 +338,7 @@ public class SpriteBun : MonoBehaviour
 						}
 						else
 						{
-							this.Type = new TypeSet(BunEffect.Colour, BunType.Other, BunAction.Move, 0);
+							this.Type = new TypeSet(BunEffect.Colour, BunType.Other, BunAction.Move, 1);
 						}
 						break;
 					case BunEffect.Cross:
@@ -354,7 +354,7 @@ public class SpriteBun : MonoBehaviour
 						}
 						else
 						{
-							this.Type = new TypeSet(BunEffect.Cross, BunType.Other, BunAction.Move, 0);
+							this.Type = new TypeSet(BunEffect.Cross, BunType.Other, BunAction.Move, 1);
 						}
 						break;
 					case BunEffect.Brid:
@@ -374,7 +374,7 @@ public class SpriteBun : MonoBehaviour
 						}
 						else
 						{
-							this.Type = new TypeSet(BunEffect.Brid, BunType.Other, BunAction.Move, 0);
+							this.Type = new TypeSet(BunEffect.Brid, BunType.Other, BunAction.Move, 1);
 						}
 						break;
 					}
@@ -482,10 +482,10 @@ public class SpriteBun : MonoBehaviour
 				BunTableController.Instance.PlayBlockturn();
 			}
 			// A move is spent only in move-limited levels and only when something was hit; a tap
-			// that clears nothing costs no move.
-			if (LoadingController.gameTarget.Set == TargetSet.Move && num > 0)
+			// that clears nothing costs no move and scores nothing.
+			if (num > 0)
 			{
-				LoadingController.gameTarget.Rest--;
+				if (LoadingController.gameTarget.Set == TargetSet.Move) LoadingController.gameTarget.Rest--;
 				int num2 = LoadingController.bunScore * num;
 				LoadingController.gameStatus.totalScore += (ulong)num2;
 				UISprite component = GameObject.Find("rocket_progress").GetComponent<UISprite>();
