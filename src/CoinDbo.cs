@@ -234,7 +234,7 @@ public class CoinDbo  {
         {
             DateTime olddate = DateTime.Parse(lastUseDay);
             DateTime nowdate = DateTime.Now;
-            TimeSpan diff = nowdate.Subtract(olddate);
+            TimeSpan diff = nowdate.Date.Subtract(olddate.Date);
             int diffNum = diff.Days;
             if (diffNum == 0){
                 return -1; //今天已经领取该奖励
@@ -285,7 +285,7 @@ public class CoinDbo  {
             Debug.Log(lastUseDay);
             DateTime olddate = DateTime.Parse(lastUseDay);
             DateTime nowdate = DateTime.Now;
-            TimeSpan diff = nowdate.Subtract(olddate);
+            TimeSpan diff = nowdate.Date.Subtract(olddate.Date);
             int diffNum = diff.Days;
             Debug.Log("DiFF:" + diffNum);
             if (diffNum == 0){

@@ -23,7 +23,7 @@ public class FpsNGUI : MonoBehaviour
     void Update()
     {
         timeLeft -= Time.deltaTime;
-        accum += Time.timeScale / Time.deltaTime;
+        if (Time.deltaTime > 0f) accum += Time.timeScale / Time.deltaTime;
         ++frames;
 
         if (timeLeft <= 0f)

@@ -9,6 +9,7 @@ public class GuiButton : GuiView
 
     private GuiView pressView;
     private Texture2D bacground;
+    private bool pressed;
 
     /// <summary>
     /// The pressed view always has the same size as the button.
@@ -81,18 +82,20 @@ public class GuiButton : GuiView
     #region - Draw -
     public override void OnDraw()
     {
-        // RepeatButton returns true on every frame while the button is held, so OnClick fires once
-        // per frame. While held, the pressed view is drawn in place of the normal one.
+        // RepeatButton returns true on every frame while the button is held, so OnClick fires only
+        // on the first. While held, the pressed view is drawn in place of the normal one.
         if (GUI.RepeatButton(ViewRect, String.Empty, "trans_button"))
         {
             PressView.OnDraw();
-            if (OnClick != null)
+            if (OnClick != null && !pressed)
             {
                 OnClick(this, Tag);
             }
+            pressed = true;
         }
         else
         {
+            pressed = false;
             base.OnDraw();
         }
     }

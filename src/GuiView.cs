@@ -56,10 +56,10 @@ public class GuiView
     public virtual void ReDraw(Rect rect)
     {
         viewRect = rect;
-        left += rect.xMin;
-        top += rect.yMin;
-        right += rect.xMax;
-        bottom += rect.yMax;
+        left = rect.xMin;
+        top = rect.yMin;
+        right = rect.xMax;
+        bottom = rect.yMax;
     }
 
     /// <summary>

@@ -343,7 +343,7 @@ public class LevelManager : MonoBehaviour
 
         BuyCoinTitleView = new GuiView(BuyCoinsTitle.width * realScale, BuyCoinsTitle.height * realScale);
         BuyCoinTitleView.Bacground = BuyCoinsTitle;
-        BuyCoinTitleView.ReDraw(BuyCoinBgView.Left + (shopBgView.Width - BuyCoinTitleView.Width) / 2, BuyCoinBgView.Top + BuyCoinTitleView.Height);
+        BuyCoinTitleView.ReDraw(BuyCoinBgView.Left + (BuyCoinBgView.Width - BuyCoinTitleView.Width) / 2, BuyCoinBgView.Top + BuyCoinTitleView.Height);
 
         buyCloseButton = new GuiButton(BuyCoinsCloseButton.width * realScale, BuyCoinsCloseButton.height * realScale);
         buyCloseButton.ReDraw(BuyCoinBgView.Right - buyCloseButton.Width + Screen.width * 0.01f, BuyCoinBgView.Top - Screen.width * 0.01f);
@@ -472,8 +472,8 @@ public class LevelManager : MonoBehaviour
         }
         if (tag.Equals(TAG_SHOP_SURE))
         {
-            StartGame(levelIndex);
             StartButtonSound();
+            StartGame(levelIndex);
             for (int i = 0; i < chartsArray.Length; i++)
             {
                 if (chartsArray[i] != null)
@@ -770,6 +770,7 @@ public class LevelManager : MonoBehaviour
         if (starsString != string.Empty)
         {
             starNumbers.Clear();
+            totalStart = 0;
             string[] stars = starsString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < stars.Length; i++)
@@ -823,7 +824,7 @@ public class LevelManager : MonoBehaviour
                     {
                         direct = 1;
                     }
-                    else
+                    else if (touchEndX - touchBeginX > 30)
                     {
                         direct = -1;
                     }
@@ -1052,8 +1053,8 @@ public class LevelManager : MonoBehaviour
             backRect.y = backRect.y - deltaH;
             GUI.DrawTexture(backRect, BackButton);
             BackButtonSound();
+            if (!isBackGame) StartCoroutine(GotoMain());
             isBackGame = true;
-            StartCoroutine(GotoMain());
         }
 
         Rect bigStarRect = new Rect();

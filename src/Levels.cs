@@ -17,7 +17,7 @@ public class Levels : MonoBehaviour {
 	public GameObject TotalCoinBar;
 	
 	void Start () {
-		showSytatraPackage ();
+		if (Application.platform == RuntimePlatform.Android) showSytatraPackage ();
 		
 		int isMutedBg = PlayerPrefs.GetInt("isMutedBg", 0);
 		if (isMutedBg == 1) {

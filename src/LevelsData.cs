@@ -101,14 +101,15 @@ public class LevelsData {
 	
 	public bool SaveDataToFile(string fileName = "") {
 		if (string.Empty != fileName) {
+			this.shortFileName = fileName;
 			this.filePathName = Application.persistentDataPath + "/" + fileName;
 		}
 		return CreateNewDataToFile ();
 	}
 	
 	/// <summary>
-	/// Returns whether the file existed, not whether it loaded. A file that fails to load is
-	/// overwritten with the current list.
+	/// Returns whether the file existed and loaded. A file that fails to load is overwritten with
+	/// the current list and counts as missing.
 	/// </summary>
 	public bool InitDataWithFileName() {
 		bool isExist = false;
@@ -116,6 +117,7 @@ public class LevelsData {
 		isExist = FileIsExistsAtPath(filePathName);
 		if (isExist) {
 			if (!LoadDataFromFile()) {
+				isExist = false;
 				CreateNewDataToFile();
 			}
 		} else {

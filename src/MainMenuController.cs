@@ -40,7 +40,7 @@ public class MainMenuController : MonoBehaviour {
 
     void Start()
     {
-        showDodingPackage();
+        if (Application.platform == RuntimePlatform.Android) showDodingPackage();
         StartCoroutine(FixNGuiDisplayProblem());
         CoinDailyTipDialog();
 
@@ -164,8 +164,10 @@ public class MainMenuController : MonoBehaviour {
         }
 
     }
+    private bool musicMuted;
     void OnMuteActivateMusic(bool isMuted)
     {
+        musicMuted = isMuted;
         if (isMuted)
         {
             StartCoroutine(setMusic());
@@ -178,10 +180,10 @@ public class MainMenuController : MonoBehaviour {
 
     IEnumerator setMusic()
     {
-        // Muting music reaches the stored preference only after five seconds; unmuting is written
-        // at once.
+        // Muting music reaches the stored preference only after five seconds, unless it was
+        // unmuted meanwhile; unmuting is written at once.
         yield return new WaitForSeconds(5);
-        PlayerPrefs.SetInt("isMuted", 1);
+        if (musicMuted) PlayerPrefs.SetInt("isMuted", 1);
     }
 
     IEnumerator FixNGuiDisplayProblem()

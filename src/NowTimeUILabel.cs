@@ -11,7 +11,7 @@ public class NowTimeUILabel : MonoBehaviour {
 	}
     void UpdateNowTime()
     {
-        myLabel.text =  DateTime.Now.ToString("hh:mm:ss");
+        myLabel.text =  DateTime.Now.ToString("HH:mm:ss");
     }
 	// Update is called once per frame
 	void Update () {

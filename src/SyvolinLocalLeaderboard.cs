@@ -136,8 +136,8 @@ public class SyvolinLocalLeaderboard{
 	
 	// Save all the data items to speci=fy file name
 	public bool SaveDataToFile(string fileName = ""){
-		// Only the full path changes here; the write itself uses shortFileName.
 		if(string.Empty != fileName){
+			shortFileName = fileName;
 			filePathName = Application.persistentDataPath +"/"+ fileName;
 		}
 		return CreateNewDataToFile();

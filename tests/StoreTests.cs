@@ -115,8 +115,7 @@ public class StoreTests : EngineTest
         Assert.DoesNotContain(Engine.Objects, o => o.name == "Bubble" || o.name == "Group-Bubbles");
         Assert.Equal("60.00", GameObject.Find("Label-FPS").GetComponent<UILabel>().text);
         string time = GameObject.Find("Label-Time").GetComponent<UILabel>().text;
-        TimeSpan now = DateTime.ParseExact(DateTime.Now.ToString("hh:mm:ss"), "hh:mm:ss", null).TimeOfDay;
-        Assert.InRange(((now - DateTime.ParseExact(time, "hh:mm:ss", null).TimeOfDay).TotalSeconds + 43200) % 43200, 0, 2);
+        Assert.InRange(((DateTime.Now.TimeOfDay - DateTime.ParseExact(time, "HH:mm:ss", null).TimeOfDay).TotalSeconds + 86400) % 86400, 0, 2);
     }
 
     [Fact]
