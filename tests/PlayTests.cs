@@ -92,6 +92,17 @@ public class PlayTests : EngineTest
         Assert.Equal(20, LoadingController.rocketScore);
         Assert.Equal(20, LoadingController.bridScore);
         Assert.Equal(0, LoadingController.runingBunCount);
+
+        LoadingController.gameTarget.Set = TargetSet.Second;   // a time-limited level scores its hits too
+        Pair(3, 4);
+        Do("tap " + At(Show(), 3, 4), "wait 2");
+        Assert.Equal(40UL, LoadingController.gameStatus.totalScore);
+        for (int i = 2; i <= 3; i++)   // the combo banner shows again after the first has gone
+        {
+            BunLabelBarController.Instance.ShowComboTip(Cell(0, 1).Bun.transform.position, Cell(0, 0).Bun.transform.position, "Combo x" + i);
+            show = Do("wait 0.1", "show", "wait 3");
+        }
+        Assert.Contains("ComboTip: Combo x3", show);
     }
 
     [Fact]
@@ -146,7 +157,9 @@ public class PlayTests : EngineTest
         Pair(0, 0);
         string show = Do("wait 0.2", "show");
         Assert.Contains("Label_cross_cnt: 1", show);
+        Set(0, 4, BunEffect.Counter, BunType.Red, BunAction.Move, 20);
         show = Do("drag 140 40 " + At(show, 3, 4), "wait 2", "show");
+        Assert.Equal(4, Cell(0, 4).Type.Count);   // the cross hit the counter once, with its 16 cells
         Assert.Equal(0, new CoinDbo().GetToolNumByName(CoinDbo.KEY_TOOL_THUNDER));
         Assert.Equal(160UL, LoadingController.gameStatus.totalScore);
         Assert.Contains("Label_Type: 25\n", show);

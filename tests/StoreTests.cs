@@ -39,12 +39,12 @@ public class StoreTests : EngineTest
 
     [Theory]
     [InlineData(0, 3, -1, 3)]   // the same day: no reward
-    [InlineData(1, 5, 10, 6)]   // the next day, combo a multiple of five
+    [InlineData(1, 5, 10, 6)]   // the next day, combo a multiple of five, though less than 24 hours after the claim
     [InlineData(3, 7, 10, 1)]   // a day missed: the combo starts again
     public void DailyRewardFollowsTheComboDays(int daysAgo, int combo, int reward, int comboAfter)
     {
         Engine.Reset(dir);
-        PlayerPrefs.SetString("last_day", "" + DateTime.Now.AddDays(-daysAgo));
+        PlayerPrefs.SetString("last_day", "" + DateTime.Today.AddDays(-daysAgo).AddSeconds(daysAgo == 1 ? 86399 : 0));
         PlayerPrefs.SetInt("combo_day", combo);
         Assert.Equal(reward, new CoinDbo().DadilyCoinReward());
         Assert.Equal(Math.Max(reward, 0), Coins());
@@ -71,6 +71,8 @@ public class StoreTests : EngineTest
     public void TheLevelDataFileKeepsTheBestScoreAndStars()
     {
         Host.Start(dir);
+        new LevelsData(LevelFile);
+        EasySave.saveString("", LevelFile);   // a file that holds no list is refilled
         new LevelsData(LevelFile).InitLevelData();
         LoadingController.durationGameTime = 0;
         LoadingController.gameStatus.currentLevel = 4;
@@ -104,6 +106,9 @@ public class StoreTests : EngineTest
         board.SaveDataToFile();
         Assert.DoesNotContain("p200", File.ReadAllText(Path.Combine(dir, "test.leader")));
         Assert.Equal(new[] { "p200", "p100" }, new SyvolinLocalLeaderboard("test.leader", 3).MyList.Select(r => r.userName));
+        board.DelRecordByIndex(0);
+        board.SaveDataToFile("other.leader");
+        Assert.Equal(new[] { "p100" }, new SyvolinLocalLeaderboard("other.leader", 3).MyList.Select(r => r.userName));
     }
 
     [Fact]
@@ -194,5 +199,8 @@ public class StoreTests : EngineTest
         Assert.Equal(item[0] + item[2] / 2, pressed[0] + pressed[2] / 2, 0);
         Engine.MouseUp(0, 0);
         Engine.Step();
+        GuiView view = new GuiView(40, 20);
+        view.ReDraw(new Rect(10, 30, 40, 20));
+        Assert.Equal(new[] { 10f, 30f, 50f, 50f }, new[] { view.Left, view.Top, view.Right, view.Bottom });
     }
 }
