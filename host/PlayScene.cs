@@ -76,7 +76,7 @@ public static class PlayScene
 			rocketLogic.rocketArray[i].gameObject.AddComponent<RocketFlyLogic>();
 		}
 
-		// The board: 8 columns of 78 (a 640-wide design) scaled to the 480-wide screen.
+		// The board: 8 columns of 78.75 (a 640-wide design less its borders) scaled to the 480-wide screen.
 		GameObject table = Layered(Scene.Obj("BunTable", null, 60, 60), GameLayer);
 		table.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		Scene.Audio(table);
