@@ -235,7 +235,7 @@ public class MenuTests : EngineTest
         Assert.Equal("SubLevels", Engine.SceneName);
         Do("tap 75 682", "tap 355 231");   // level 1, then the free-coins button of its shop
         Assert.Contains("DrawTexture buycoins_bg", Do("show"));
-        Assert.Single(Do("drag 322 306 322 306").Split('\n').Where(l => l == "[host] payMode3(\"\")"));   // held a dozen frames, one call
+        Assert.Single(Do("drag 322 306 322 306").Split('\n'), l => l == "[host] payMode3(\"\")");   // held a dozen frames, one call
         Do("key Escape");   // closes the dialog first
         Assert.DoesNotContain("buycoins_bg", Do("show"));
         Assert.Equal(110, Coins());
