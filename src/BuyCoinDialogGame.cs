@@ -72,7 +72,6 @@ public class BuyCoinDialogGame : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.2f);
         GameLevelController.Instance.shadeBackGround.enabled = false;
-        GameLevelController.Instance.shadeAlpha = 0f;
     }
     public void OnBuyCoin()
     {

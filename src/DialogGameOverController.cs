@@ -69,10 +69,10 @@ public class DialogGameOverController : MonoBehaviour
 		{
 			return;
 		}
-		// Each time the dialog is shown, 5 coins are added and the sound plays; its volume is read
-		// here too, since the first showing comes before Start.
+		// Each time the dialog is shown, 5 coins are added and the sound plays; Start reads its volume
+		// here too, since the first showing comes before Start runs.
 		dbo.AddCoin(5);
-		volume = PlayerPrefs.GetInt("isMuted") == 0 ? 1.0f : 0.0f;
+		Start();
 		PlayGameOverSound();
 
 		transGameOver.localPosition = Vector3.zero;

@@ -340,6 +340,10 @@ public class GameLevelController : MonoBehaviour
 			shadeAlpha += 0.02f;
 			shadeBackGround.alpha = shadeAlpha;
 		}
+		else if(!shadeBackGround.enabled)
+		{
+			shadeAlpha = 0f;	// a hidden shade fades in again when it next shows
+		}
 
 		if(LoadingController.gameStatus.playStatus == PlayStatus.Play)
 		{
@@ -1055,7 +1059,6 @@ public class GameLevelController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.2f);
 		shadeBackGround.enabled = false;
-		shadeAlpha = 0f;
 	}
 	
 	void OnApplicationPause(bool pause)
