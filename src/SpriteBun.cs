@@ -35,8 +35,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			int num = value;
-			this.x = num;
+			this.x = value;
 		}
 	}
 
@@ -48,8 +47,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			int num = value;
-			this.y = num;
+			this.y = value;
 		}
 	}
 
@@ -61,8 +59,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			tk2dSprite tk2dSprite = value;
-			this.bunSprite = tk2dSprite;
+			this.bunSprite = value;
 		}
 	}
 
@@ -74,8 +71,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			Vector3 vector = value;
-			this.targetPosition = vector;
+			this.targetPosition = value;
 		}
 	}
 
@@ -87,8 +83,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			TypeSet typeSet = value;
-			this.type = typeSet;
+			this.type = value;
 			BunTableController.Instance.SetGridCellType(this.X, this.Y, this.Type);
 		}
 	}
@@ -101,15 +96,13 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			BunStatus bunStatus = this.Status;
-			BunStatus bunStatus2 = value;
-			this.bunStatus = bunStatus2;
-			BunStatus bunStatus3 = this.bunStatus;
-			if (bunStatus == BunStatus.Yes && bunStatus3 != BunStatus.Yes)
+			BunStatus oldStatus = this.Status;
+			this.bunStatus = value;
+			if (oldStatus == BunStatus.Yes && value != BunStatus.Yes)
 			{
 				LoadingController.runingBunCount++;
 			}
-			if (bunStatus != BunStatus.Born && bunStatus != BunStatus.Yes && bunStatus3 == BunStatus.Yes)
+			if (oldStatus != BunStatus.Born && oldStatus != BunStatus.Yes && value == BunStatus.Yes)
 			{
 				LoadingController.runingBunCount--;
 			}
@@ -124,8 +117,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			tk2dSprite tk2dSprite = value;
-			this.cornerSprite = tk2dSprite;
+			this.cornerSprite = value;
 		}
 	}
 
@@ -137,8 +129,7 @@ public class SpriteBun : MonoBehaviour
 		}
 		set
 		{
-			int num = value;
-			this.counter = num;
+			this.counter = value;
 		}
 	}
 
