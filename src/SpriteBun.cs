@@ -242,20 +242,20 @@ public class SpriteBun : MonoBehaviour
 		{
 			return;
 		}
-		string text = (string)ht[GuiDrag.TOUCH_PHASE];
+		string phase = (string)ht[GuiDrag.TOUCH_PHASE];
 		string name = (string)ht[GuiDrag.TOUCH_LAYER_NAME];
 		if (name == null || this.GetEffectByName(name) == BunEffect.Bun)
 		{
 			return;
 		}
-		int num = (int)ht[GuiDrag.TOUCH_LAYER_ID];
+		int layerId = (int)ht[GuiDrag.TOUCH_LAYER_ID];
 		// A layer id above 1 marks a dragged power-up; anything else clears drag mode so a normal
 		// tap can go through OnMouseDown.
-		if (num > 1)
+		if (layerId > 1)
 		{
 			this.isDragMode = true;
 			BunTableController.Instance.updateEffectGroup(this, this.GetEffectByName(name));
-			if (text.Equals(GuiDrag.PHASE_END))
+			if (phase.Equals(GuiDrag.PHASE_END))
 			{
 				BottonShowTeach.isPast = true;
 				this.isDragMode = false;
@@ -265,7 +265,7 @@ public class SpriteBun : MonoBehaviour
 				// The target counter is told which effect the piece had before the tool overwrote
 				// its Type below.
 				BunTableController.Instance.SetGameTarget(this.Type.Effect, BunType.Other, 1);
-				int num2 = 0;
+				int hitCount = 0;
 				if (effectByName == BunEffect.Push)
 				{
 					BunTableController.Instance.PlayDiggerRolling();
@@ -286,7 +286,7 @@ public class SpriteBun : MonoBehaviour
 					}
 					this.PushEffectAction();
 					// Push always scores as 16 hits, whatever it clears.
-					num2 = 16;
+					hitCount = 16;
 				}
 				else
 				{
@@ -294,15 +294,15 @@ public class SpriteBun : MonoBehaviour
 					{
 					case BunEffect.Score:
 						this.Type = new TypeSet(BunEffect.Score, BunType.Other, BunAction.Move, 2);
-						num2 = BunTableController.Instance.OnBunHit(this);
+						hitCount = BunTableController.Instance.OnBunHit(this);
 						break;
 					case BunEffect.Step:
 						this.Type = new TypeSet(BunEffect.Step, BunType.Other, BunAction.Move, 3);
-						num2 = BunTableController.Instance.OnBunHit(this);
+						hitCount = BunTableController.Instance.OnBunHit(this);
 						break;
 					case BunEffect.Bomb:
 						BunTableController.Instance.PlayBombexplosion();
-						num2 = BunTableController.Instance.SetGridCellBomb(this.X, this.Y);
+						hitCount = BunTableController.Instance.SetGridCellBomb(this.X, this.Y);
 						if (this.Type.Effect == BunEffect.Wall)
 						{
 							this.Type = new TypeSet(BunEffect.Bomb, BunType.Other, BunAction.Move, 999);
@@ -318,7 +318,7 @@ public class SpriteBun : MonoBehaviour
 						break;
 					case BunEffect.Colour:
 						BunTableController.Instance.PlayBombexplosion();
-						num2 = BunTableController.Instance.SetGridCellColour(this.X, this.Y);
+						hitCount = BunTableController.Instance.SetGridCellColour(this.X, this.Y);
 						if (this.Type.Effect == BunEffect.Wall)
 						{
 							this.Type = new TypeSet(BunEffect.Colour, BunType.Other, BunAction.Move, 999);
@@ -334,7 +334,7 @@ public class SpriteBun : MonoBehaviour
 						break;
 					case BunEffect.Cross:
 						BunTableController.Instance.PlayElectricity();
-						num2 = BunTableController.Instance.SetGridCellCross(this.X, this.Y);
+						hitCount = BunTableController.Instance.SetGridCellCross(this.X, this.Y);
 						if (this.Type.Effect == BunEffect.Wall)
 						{
 							this.Type = new TypeSet(BunEffect.Cross, BunType.Other, BunAction.Move, 999);
@@ -354,7 +354,7 @@ public class SpriteBun : MonoBehaviour
 						BunTableController.Instance.BridSparks.SetActive(false);
 						BunTableController.Instance.BridLightn.SetActive(false);
 						BunTableController.Instance.Brid.spriteName = "brid_0";
-						num2 = BunTableController.Instance.SetGridCellBrid(this.X, this.Y);
+						hitCount = BunTableController.Instance.SetGridCellBrid(this.X, this.Y);
 						if (this.Type.Effect == BunEffect.Wall)
 						{
 							this.Type = new TypeSet(BunEffect.Brid, BunType.Other, BunAction.Move, 999);
@@ -375,16 +375,16 @@ public class SpriteBun : MonoBehaviour
 				}
 				// Example: bunScore 10 and 16 hits adds 160 to the total score and to the score
 				// target.
-				int num3 = LoadingController.bunScore * num2;
-				LoadingController.gameStatus.totalScore += (ulong)num3;
-				BunTableController.Instance.SetGameTarget(BunEffect.Score, BunType.Other, num3);
+				int score = LoadingController.bunScore * hitCount;
+				LoadingController.gameStatus.totalScore += (ulong)score;
+				BunTableController.Instance.SetGameTarget(BunEffect.Score, BunType.Other, score);
 				BunTableController.Instance.endEffectGroup();
 			}
-			if (text.Equals(GuiDrag.PHASE_START))
+			if (phase.Equals(GuiDrag.PHASE_START))
 			{
 				this.isDragMode = true;
 			}
-			if (text.Equals(GuiDrag.PHASE_DOWN))
+			if (phase.Equals(GuiDrag.PHASE_DOWN))
 			{
 				this.isDragMode = true;
 			}
