@@ -407,7 +407,7 @@ public class SpriteBun : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool hitCounted = false;
 		// Taps closer than 0.1 s to the previous one are dropped; the shared timestamp debounces
 		// taps across every piece.
 		if (Time.time - LoadingController.durationGameTime < 0.1)
@@ -418,7 +418,7 @@ public class SpriteBun : MonoBehaviour
 		// A hit counts only during play, with the target bar shown, on a piece at rest (Yes).
 		if (LoadingController.gameStatus.playStatus == PlayStatus.Play && LoadingController.isTargetBarShow && this.Status == BunStatus.Yes)
 		{
-			int num = 0;
+			int hitCount = 0;
 			switch (this.Type.Effect)
 			{
 			case BunEffect.Bun:
@@ -426,28 +426,28 @@ public class SpriteBun : MonoBehaviour
 			case BunEffect.Score:
 			case BunEffect.Step:
 			case BunEffect.Counter:
-				num = BunTableController.Instance.OnBunHit(this);
+				hitCount = BunTableController.Instance.OnBunHit(this);
 				break;
 			case BunEffect.Bomb:
 				BunTableController.Instance.PlayBombexplosion();
-				num = BunTableController.Instance.SetGridCellBomb(this.X, this.Y);
+				hitCount = BunTableController.Instance.SetGridCellBomb(this.X, this.Y);
 				break;
 			case BunEffect.Colour:
 				BunTableController.Instance.PlayBombexplosion();
-				num = BunTableController.Instance.SetGridCellColour(this.X, this.Y);
+				hitCount = BunTableController.Instance.SetGridCellColour(this.X, this.Y);
 				break;
 			case BunEffect.Cross:
 				BunTableController.Instance.PlayBombexplosion();
 				BunTableController.Instance.PlayElectricity();
-				num = BunTableController.Instance.SetGridCellCross(this.X, this.Y);
+				hitCount = BunTableController.Instance.SetGridCellCross(this.X, this.Y);
 				break;
 			case BunEffect.Push:
 				BunTableController.Instance.PlayDiggerRolling();
 				this.PushEffectAction();
-				num = 16;
+				hitCount = 16;
 				break;
 			case BunEffect.Brid:
-				num = BunTableController.Instance.SetGridCellBrid(this.X, this.Y);
+				hitCount = BunTableController.Instance.SetGridCellBrid(this.X, this.Y);
 				break;
 			case BunEffect.Pet:
 			case BunEffect.Cage:
@@ -464,7 +464,7 @@ public class SpriteBun : MonoBehaviour
 			}
 			// Fewer than 10 cleared pieces plays the small-match sound; 10 or more plays the
 			// bigger one.
-			if (num < 10)
+			if (hitCount < 10)
 			{
 				BunTableController.Instance.PlayBlocksmatched();
 			}
@@ -474,21 +474,21 @@ public class SpriteBun : MonoBehaviour
 			}
 			// A move is spent only in move-limited levels and only when something was hit; a tap
 			// that clears nothing costs no move and scores nothing.
-			if (num > 0)
+			if (hitCount > 0)
 			{
 				if (LoadingController.gameTarget.Set == TargetSet.Move) LoadingController.gameTarget.Rest--;
-				int num2 = LoadingController.bunScore * num;
-				LoadingController.gameStatus.totalScore += (ulong)num2;
-				UISprite component = GameObject.Find("rocket_progress").GetComponent<UISprite>();
-				UISprite component2 = GameObject.Find("Sprit_brid").GetComponent<UISprite>();
-				LoadingController.rocketScore += num2;
-				LoadingController.bridScore += num2;
+				int score = LoadingController.bunScore * hitCount;
+				LoadingController.gameStatus.totalScore += (ulong)score;
+				UISprite rocketBar = GameObject.Find("rocket_progress").GetComponent<UISprite>();
+				UISprite bridBar = GameObject.Find("Sprit_brid").GetComponent<UISprite>();
+				LoadingController.rocketScore += score;
+				LoadingController.bridScore += score;
 				// Rocket meter sprite steps by fifths of ROCKET_SET_SCORE: with 1000, a score of
 				// 650 shows rocket_60. The start sound plays once per fill because rocketReady is
 				// reset only when the meter falls under 20 %.
 				if (LoadingController.rocketScore >= Const.ROCKET_SET_SCORE)
 				{
-					component.spriteName = "rocket_100";
+					rocketBar.spriteName = "rocket_100";
 					if (GameLevelController.Instance.rocketReady == 0)
 					{
 						BunTableController.Instance.PlayRocketStart();
@@ -499,30 +499,30 @@ public class SpriteBun : MonoBehaviour
 				}
 				else if (LoadingController.rocketScore >= Const.ROCKET_SET_SCORE * 0.8)
 				{
-					component.spriteName = "rocket_80";
+					rocketBar.spriteName = "rocket_80";
 				}
 				else if (LoadingController.rocketScore >= Const.ROCKET_SET_SCORE * 0.6)
 				{
-					component.spriteName = "rocket_60";
+					rocketBar.spriteName = "rocket_60";
 				}
 				else if (LoadingController.rocketScore >= Const.ROCKET_SET_SCORE * 0.4)
 				{
-					component.spriteName = "rocket_40";
+					rocketBar.spriteName = "rocket_40";
 				}
 				else if (LoadingController.rocketScore >= Const.ROCKET_SET_SCORE * 0.2)
 				{
-					component.spriteName = "rocket_20";
+					rocketBar.spriteName = "rocket_20";
 				}
 				else
 				{
-					component.spriteName = "rocket_0";
+					rocketBar.spriteName = "rocket_0";
 					GameLevelController.Instance.rocketReady = 0;
 				}
 				// The bird meter follows the same fifths and one-shot sound rule as the rocket,
 				// using BRID_SET_SCORE and bridReady.
 				if (LoadingController.bridScore >= Const.BRID_SET_SCORE)
 				{
-					component2.spriteName = "brid_100";
+					bridBar.spriteName = "brid_100";
 					if (GameLevelController.Instance.bridReady == 0)
 					{
 						BunTableController.Instance.PlayRocketStart();
@@ -533,31 +533,31 @@ public class SpriteBun : MonoBehaviour
 				}
 				else if (LoadingController.bridScore >= Const.BRID_SET_SCORE * 0.8)
 				{
-					component2.spriteName = "brid_80";
+					bridBar.spriteName = "brid_80";
 				}
 				else if (LoadingController.bridScore >= Const.BRID_SET_SCORE * 0.6)
 				{
-					component2.spriteName = "brid_60";
+					bridBar.spriteName = "brid_60";
 				}
 				else if (LoadingController.bridScore >= Const.BRID_SET_SCORE * 0.4)
 				{
-					component2.spriteName = "brid_40";
+					bridBar.spriteName = "brid_40";
 				}
 				else if (LoadingController.bridScore >= Const.BRID_SET_SCORE * 0.2)
 				{
-					component2.spriteName = "brid_20";
+					bridBar.spriteName = "brid_20";
 				}
 				else
 				{
-					component2.spriteName = "brid_0";
+					bridBar.spriteName = "brid_0";
 					GameLevelController.Instance.bridReady = 0;
 				}
-				BunTableController.Instance.SetGameTarget(BunEffect.Score, BunType.Other, LoadingController.bunScore * num);
-				flag = true;
+				BunTableController.Instance.SetGameTarget(BunEffect.Score, BunType.Other, LoadingController.bunScore * hitCount);
+				hitCounted = true;
 			}
 		}
-		// flag stays false when the hit did not count, so the wrong-hit hint is shown.
-		if (!flag && BunTableController.Instance.PlayYes)
+		// hitCounted stays false when the hit did not count, so the wrong-hit hint is shown.
+		if (!hitCounted && BunTableController.Instance.PlayYes)
 		{
 			BunTableController.Instance.HitWrongTips(this);
 		}
