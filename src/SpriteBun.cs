@@ -11,7 +11,7 @@ public class SpriteBun : MonoBehaviour
 
 	private int counter;
 
-	private Vector3 orginalSclae;
+	private Vector3 originalScale;
 
 	private bool isDragMode;
 
@@ -637,7 +637,7 @@ public class SpriteBun : MonoBehaviour
 		{
 			this.SetBunImage();
 			this.Status = BunStatus.Yes;
-			this.orginalSclae = base.gameObject.transform.localScale;
+			this.originalScale = base.gameObject.transform.localScale;
 		}
 	}
 
@@ -703,7 +703,7 @@ public class SpriteBun : MonoBehaviour
 	public void OnBunHorizontalBuging()
 	{
 		// Each frame moves 0.004 of scale from height to width until the height would reach zero;
-		// OnBunBuged later restores orginalSclae.
+		// OnBunBuged later restores originalScale.
 		if (base.gameObject.transform.localScale.y - 0.004f > 0f)
 		{
 			base.gameObject.transform.localScale += new Vector3(0.004f, -0.004f, 0f);
@@ -720,7 +720,7 @@ public class SpriteBun : MonoBehaviour
 
 	public void OnBunBuged()
 	{
-		base.gameObject.transform.localScale = this.orginalSclae;
+		base.gameObject.transform.localScale = this.originalScale;
 		this.Status = BunStatus.Yes;
 	}
 
