@@ -1315,8 +1315,7 @@ public class SpriteBun : MonoBehaviour
 			text2 = string.Empty;
 			if (this.Type.Count > 0)
 			{
-				TypeSet typeSet = this.Type;
-				text2 = typeSet.Count.ToString();
+				text2 = this.Type.Count.ToString();
 			}
 		}
 		else if (this.Type.Effect > BunEffect.Brid)
@@ -1325,10 +1324,7 @@ public class SpriteBun : MonoBehaviour
 			text2 = this.Type.Effect.ToString();
 			if (this.Type.Count > 0)
 			{
-				string text3 = text2;
-				string str = "_";
-				TypeSet typeSet = this.Type;
-				text2 = text3 + str + typeSet.Count.ToString();
+				text2 = text2 + "_" + this.Type.Count.ToString();
 			}
 		}
 		else
@@ -1337,8 +1333,7 @@ public class SpriteBun : MonoBehaviour
 			if (this.Type.Effect == BunEffect.Pet)
 			{
 				// Pets pick one of three sprites at random each redraw.
-				int num = UnityEngine.Random.Range(0, 3);
-				switch (num)
+				switch (UnityEngine.Random.Range(0, 3))
 				{
 				case 0:
 					text = "pet_move";
@@ -1361,10 +1356,7 @@ public class SpriteBun : MonoBehaviour
 			}
 			if (this.Type.Count > 0)
 			{
-				string text4 = text;
-				string str2 = "_";
-				TypeSet typeSet = this.Type;
-				text = text4 + str2 + typeSet.Count.ToString();
+				text = text + "_" + this.Type.Count.ToString();
 			}
 		}
 		text = text.ToLower();
