@@ -579,10 +579,10 @@ public class SpriteBun : MonoBehaviour
 		this.Type = new TypeSet(BunEffect.Bun, BunType.Empty, BunAction.Move, this.Type.Count);
 		this.Status = BunStatus.Died;
 		this.SetBunImage();
-		GridCell gridCellByXY = BunTableController.Instance.GetGridCellByXY(0, this.Y);
-		GridCell gridCellByXY2 = BunTableController.Instance.GetGridCellByXY(7, this.Y);
-		Vector3 position = gridCellByXY.Bun.transform.position;
-		Vector3 position2 = gridCellByXY2.Bun.transform.position;
+		GridCell rowStartCell = BunTableController.Instance.GetGridCellByXY(0, this.Y);
+		GridCell rowEndCell = BunTableController.Instance.GetGridCellByXY(7, this.Y);
+		Vector3 position = rowStartCell.Bun.transform.position;
+		Vector3 position2 = rowEndCell.Bun.transform.position;
 		position = new Vector3(position.x - 20f, position.y - 20f, position.z);
 		position2 = new Vector3(position2.x - 20f, position2.y - 20f, position2.z);
 		float x = BunTableController.Instance.GetGridCellByXY(0, curRowIndex).Bun.transform.position.x;
@@ -598,13 +598,13 @@ public class SpriteBun : MonoBehaviour
 		gameObject.transform.localScale = localScale;
 		gameObject.SetActive(true);
 		BunTableController.Instance.DoPushEffectFromLeft(gameObject, position2, this.X, this.Y);
-		GridCell gridCellByXY3 = BunTableController.Instance.GetGridCellByXY(7, this.Y - 1);
-		GridCell gridCellByXY4 = BunTableController.Instance.GetGridCellByXY(0, this.Y - 1);
+		GridCell belowEndCell = BunTableController.Instance.GetGridCellByXY(7, this.Y - 1);
+		GridCell belowStartCell = BunTableController.Instance.GetGridCellByXY(0, this.Y - 1);
 		// The second ball is made only when a row below exists.
-		if (gridCellByXY3 != null)
+		if (belowEndCell != null)
 		{
-			Vector3 position3 = gridCellByXY3.Bun.transform.position;
-			Vector3 position4 = gridCellByXY4.Bun.transform.position;
+			Vector3 position3 = belowEndCell.Bun.transform.position;
+			Vector3 position4 = belowStartCell.Bun.transform.position;
 			position3 = new Vector3(position3.x + 20f, position3.y - 20f, position.z);
 			position4 = new Vector3(position4.x + 20f, position4.y - 20f, position2.z);
 			GameObject original2 = Resources.Load("mask ball 17") as GameObject;
@@ -731,10 +731,10 @@ public class SpriteBun : MonoBehaviour
 	/// </summary>
 	public void OnBunYes()
 	{
-		int num = LoadingController.gameTarget.Total - LoadingController.gameTarget.Rest;
+		int usedAmount = LoadingController.gameTarget.Total - LoadingController.gameTarget.Rest;
 		if (this.Type.Effect == BunEffect.Bug)
 		{
-			if (num > 1)
+			if (usedAmount > 1)
 			{
 				if (LoadingController.checkBugAfterHit == 1)
 				{
