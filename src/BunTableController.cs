@@ -1159,16 +1159,16 @@ public class BunTableController : MonoBehaviour
     {
         if (go == null) 
             return;
-        SpriteBun item = go.GetComponent<SpriteBun>();
-        SpriteBunFrame item2 = go.GetComponent<SpriteBunFrame>();
-        if (null != item)
+        SpriteBun bun = go.GetComponent<SpriteBun>();
+        SpriteBunFrame frame = go.GetComponent<SpriteBunFrame>();
+        if (null != bun)
         {
-            item.Status = BunStatus.Empty;
-            item.Type = new TypeSet(BunEffect.Bun, BunType.Empty, BunAction.Move, 0);
+            bun.Status = BunStatus.Empty;
+            bun.Type = new TypeSet(BunEffect.Bun, BunType.Empty, BunAction.Move, 0);
         }
-        if (null != item2)
+        if (null != frame)
         {
-            item2.SetEmpty();
+            frame.SetEmpty();
         }
         go.SetActive(false);
     }
