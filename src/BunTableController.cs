@@ -1082,13 +1082,13 @@ public class BunTableController : MonoBehaviour
     }
     private GameObject CreateNewBunWithGridXY(int x, int y)
     {		
-        Vector3 v3 = GridPos[x, y];
+        Vector3 pos = GridPos[x, y];
 		
-        GameObject go = this.poolSpriteBun.Spawn(v3, Quaternion.identity);
+        GameObject go = this.poolSpriteBun.Spawn(pos, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         // localPosition is set to the world-space grid point, so placement assumes this table has
         // no offset of its own.
-        go.transform.localPosition = new Vector3(v3.x, v3.y, 0);
+        go.transform.localPosition = new Vector3(pos.x, pos.y, 0);
         go.transform.localRotation = new Quaternion(0, 0, 0, 0);
 
         // The world position is recorded only after parenting, so CellPos matches where the tile
@@ -1107,12 +1107,12 @@ public class BunTableController : MonoBehaviour
 
     private GameObject CreateNewCornerWithGridXY(int x, int y)
     {
-        Vector3 pos1 = GridPos[x, y];
+        Vector3 pos = GridPos[x, y];
 
-        GameObject go = this.poolSpriteCorner.Spawn(pos1, Quaternion.identity);
+        GameObject go = this.poolSpriteCorner.Spawn(pos, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         // The corner is offset from the cell centre and set 8 units toward the camera.
-        go.transform.localPosition = new Vector3(pos1.x - 8, pos1.y - 12, -8);
+        go.transform.localPosition = new Vector3(pos.x - 8, pos.y - 12, -8);
 		
         go.transform.localRotation = new Quaternion(0, 0, 0, 0);
 		
@@ -1121,11 +1121,11 @@ public class BunTableController : MonoBehaviour
 
     private GameObject CreateNewFrameWithGridXY(int x, int y)
     {
-        Vector3 v3 = GridPos[x, y];
+        Vector3 pos = GridPos[x, y];
 
-        GameObject go = this.poolSpriteFrame.Spawn(v3, Quaternion.identity);
+        GameObject go = this.poolSpriteFrame.Spawn(pos, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
-        go.transform.localPosition = new Vector3(v3.x, v3.y, -1);
+        go.transform.localPosition = new Vector3(pos.x, pos.y, -1);
         go.transform.localRotation = new Quaternion(0, 0, 0, 0);
 
         this.gameLogic.GameGrid[x, y].Frame = go.GetComponent<SpriteBunFrame>();
