@@ -558,20 +558,20 @@ public class BunTableController : MonoBehaviour
 		bulldozer.Status = BunStatus.Moving;
 		bulldozer.Type = new TypeSet(BunEffect.Push, BunType.Other, BunAction.Locked, 0);
 		
-		tk2dSprite bg = bulldozer.GetComponent<tk2dSprite>();
-		bg.SwitchCollectionAndSprite(bg.collection, bg.GetSpriteIdByName("push_move"));
+		tk2dSprite sprRight = bulldozer.GetComponent<tk2dSprite>();
+		sprRight.SwitchCollectionAndSprite(sprRight.collection, sprRight.GetSpriteIdByName("push_move"));
 		
 		bulldozer.transform.position = new Vector3(go.transform.position.x - 20, go.transform.position.y + 20, go.transform.position.z);
 		bulldozer.transform.localScale = BunTableController.normalScaleVector3;
 		bulldozer.transform.parent = go.transform;
 		    			
-		GameObject pbPush4 = Resources.Load("ball 11") as GameObject;
-		GameObject goPush4 = (GameObject)UnityEngine.Object.Instantiate(pbPush4);
-		goPush4.transform.parent = bulldozer.transform;
-		goPush4.transform.position = bulldozer.transform.position;
-		goPush4.transform.position += new Vector3(20f, -10, 0);
-		goPush4.transform.localScale = new Vector3(10f, 10f, 10f);
-		goPush4.SetActive(true);
+		GameObject prefabResRight = Resources.Load("ball 11") as GameObject;
+		GameObject goDigRight = (GameObject)UnityEngine.Object.Instantiate(prefabResRight);
+		goDigRight.transform.parent = bulldozer.transform;
+		goDigRight.transform.position = bulldozer.transform.position;
+		goDigRight.transform.position += new Vector3(20f, -10, 0);
+		goDigRight.transform.localScale = new Vector3(10f, 10f, 10f);
+		goDigRight.SetActive(true);
 		PlayDrill2();
 		
 		float delayTime = Const.TimePushMove / 8; 
