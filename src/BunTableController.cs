@@ -692,10 +692,9 @@ public class BunTableController : MonoBehaviour
 			{	
 				GridCell screenKiller = this.gameLogic.ScreenTipsKiller();
 				if(screenKiller != null){
-					string curBgImage = "ring_green";
-					GameObject prefab = Resources.Load(curBgImage) as GameObject;
+					GameObject prefab = Resources.Load("ring_green") as GameObject;
 					
-					GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab as GameObject);
+					GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
 					go.transform.position = screenKiller.Bun.transform.position;		
 					go.transform.position += new Vector3(0,  0, -20);
 					go.transform.localScale += new Vector3(1.0f, 1.0f, 1.0f);
@@ -1146,8 +1145,7 @@ public class BunTableController : MonoBehaviour
         Ray ray = GameLevelController.Instance.GameCamera.ScreenPointToRay(pos);
         if (Physics.Raycast(ray, out hit, Mathf.Infinity, GameLevelController.Instance.GameCamera.cullingMask))
         {
-            SpriteBun curBun = hit.transform.GetComponent<SpriteBun>();
-            return curBun;
+            return hit.transform.GetComponent<SpriteBun>();
         }
         return null;
     }
