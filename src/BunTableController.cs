@@ -725,7 +725,7 @@ public class BunTableController : MonoBehaviour
                 // The hint marker is drawn one unit in front of the tile so it is not hidden
                 // behind it.
                 go.transform.position = new Vector3(pos.x, pos.y, pos.z - 1);
-                go.transform.localScale = BunTableController.normalScaleVector3 * (float)1.03;
+                go.transform.localScale = BunTableController.normalScaleVector3 * 1.03f;
                 //set tips sprite
                 tk2dSprite sprite = go.GetComponent<tk2dSprite>();
                 sprite.SwitchCollectionAndSprite(sprite.collection, sprite.GetSpriteIdByName("tips_bun_2"));
@@ -828,7 +828,7 @@ public class BunTableController : MonoBehaviour
         // space.
         go.transform.localPosition = new Vector3(pos.x + 32, pos.y , pos.z);
 		
-        go.transform.localScale = BunTableController.normalScaleVector3 * (float)2;
+        go.transform.localScale = BunTableController.normalScaleVector3 * 2;
         //set tips sprite
         tk2dSprite sprite = go.GetComponent<tk2dSprite>();
         sprite.SwitchCollectionAndSprite(sprite.collection, sprite.GetSpriteIdByName("wrong_hit"));
@@ -1075,7 +1075,7 @@ public class BunTableController : MonoBehaviour
     IEnumerator LoadTableToFullScreenWithDelay()
     {
         // The wait is 0.1 s for each row. For example, 9 rows gives 0.9 s before play begins.
-        yield return new WaitForSeconds((float)0.1 * BunTableController.normalGridRowCount);
+        yield return new WaitForSeconds(0.1f * BunTableController.normalGridRowCount);
 		LoadingController.gameStatus.playStatus = PlayStatus.Pause;
 		LoadingController.gameStatus.playStatus = PlayStatus.Play;
     }
