@@ -456,8 +456,8 @@ public class BunTableController : MonoBehaviour
         Vector3 newPos = Vector3.zero;
         // The table moves up by one bun height for each row it drops. For example, 3 rows take 3 *
         // TimeByMoveToScreenPerRow seconds.
-        float heighCount = LoadingController.bunHeight * count;
-        newPos = new Vector3(curPos.x, curPos.y + heighCount, curPos.z);
+        float scrollHeight = LoadingController.bunHeight * count;
+        newPos = new Vector3(curPos.x, curPos.y + scrollHeight, curPos.z);
 
 		// Setting Moving here stops Update until MoveOnCompleted sets Play again.
 		LoadingController.gameStatus.playStatus = PlayStatus.Moving;
@@ -778,7 +778,7 @@ public class BunTableController : MonoBehaviour
 
             if (realHitCount >= 2)
             {
-                int realScore = 0;
+                int scoreTileCount = 0;
                 resultInt = list.Count;
                 foreach (GridCell sonCell in list)
                 {
@@ -791,14 +791,14 @@ public class BunTableController : MonoBehaviour
                     }
                     if (sonCell.Type.Effect == BunEffect.Score)
                     {
-                        realScore ++;
+                        scoreTileCount ++;
                     }
                 }
-                if (realScore > 0)
+                if (scoreTileCount > 0)
                 {
                     // Score tiles double the result for each one. For example, a group of 5 with 2
                     // score tiles gives 2*2*5 = 20.
-                    resultInt = realScore * 2 * resultInt;
+                    resultInt = scoreTileCount * 2 * resultInt;
                 }
                 // The first clearing hit arms the bug check once. Later hits leave the flag alone
                 // until something else resets it.
@@ -1234,7 +1234,7 @@ public class BunTableController : MonoBehaviour
         List<SpriteBun> result = new List<SpriteBun>();
         // The loop tries at most 20 random cells and stops early at 8 hits. A cell may be picked
         // more than once, and the list can be empty.
-        int helpCount = 20;
+        int triesLeft = 20;
         int rows = LoadingController.gameSize.rows;
         int cols = LoadingController.gameSize.columns;
         int startRow = LoadingController.curRowIndex;
@@ -1260,8 +1260,8 @@ public class BunTableController : MonoBehaviour
                         break;
                 }
             }
-            helpCount--;
-        } while (helpCount > 0 && result.Count < 8);
+            triesLeft--;
+        } while (triesLeft > 0 && result.Count < 8);
         Debug.Log(result.Count);
         return result;
     }
