@@ -66,8 +66,7 @@ public class BunLabelBarController : MonoBehaviour
 
 	public GameObject GetIconLabelGameObjectWithIndex(int idx)
 	{
-		GameObject go = this.gameObject.transform.Find("BunIcon_" + idx).gameObject;
-		return go;
+		return this.gameObject.transform.Find("BunIcon_" + idx).gameObject;
 	}
 
 	public void AddScoreLabel(Vector3 pos, int score, int comboCount, bool isDoubled)
@@ -111,8 +110,8 @@ public class BunLabelBarController : MonoBehaviour
 
 		iTweenExtensions.PunchScale(go, new Vector3(32,32,1), delay, 0f);
 
-		NGUIFadeTween tween1 = go.GetComponent<NGUIFadeTween>();
-  		tween1.FadeToTween(0.0f, duration, delay);
+		NGUIFadeTween fadeTween = go.GetComponent<NGUIFadeTween>();
+  		fadeTween.FadeToTween(0.0f, duration, delay);
 		// The removal runs 0.2 seconds after the fade ends, 1.3 seconds in total, so the label is
 		// fully faded before it goes.
 		StartCoroutine(DestroyLabel(go.gameObject, delay + duration + 0.2f));
@@ -207,10 +206,10 @@ IEnumerator HideOneLabel(GameObject go, float delay)
 		GameObject go = this.gameObject.transform.Find("BunIcon_" + idx).gameObject;
 		if(go != null)
 		{
-			BunIconController c = go.GetComponent<BunIconController>();
-			if(c != null)
+			BunIconController icon = go.GetComponent<BunIconController>();
+			if(icon != null)
 			{
-				c.NumberCount = n;
+				icon.NumberCount = n;
 			}
 		}
 	}
