@@ -239,8 +239,8 @@ public class LevelManager : MonoBehaviour
         coinBar.Bacground = coinBarBackground;
         coinBar.ReDraw(0, 0);
 
-        CoinDbo coninDbo = new CoinDbo();
-        totalCoinBar = CreateCoinBar(0, 0, coninDbo.CoinNum());
+        CoinDbo coinDbo = new CoinDbo();
+        totalCoinBar = CreateCoinBar(0, 0, coinDbo.CoinNum());
 
         shopBgView = new GuiView(shopBackground.width * realScale, shopBackground.height * realScale * 1.15f);
         shopBgView.Bacground = shopBackground;
@@ -322,7 +322,7 @@ public class LevelManager : MonoBehaviour
         shopPrice5 = CreatePriceView(r1.Left, r1.Bottom, 200);
         shopPrice6 = CreatePriceView(r2.Left, r2.Bottom, 200);
 
-        shopCoinTotal = CreateCoinBars(r1.Left, r1.Bottom + Screen.height * 0.04f, coninDbo.CoinNum());
+        shopCoinTotal = CreateCoinBars(r1.Left, r1.Bottom + Screen.height * 0.04f, coinDbo.CoinNum());
 
         freeButton = new GuiButton(integralButton.width * realScale, integralButton.height * realScale);
         freeButton.ReDraw(r3.Right - freeButton.Width, r1.Bottom + Screen.height * 0.02f);
@@ -463,8 +463,8 @@ public class LevelManager : MonoBehaviour
 
     public void OnButtonClickHandle(GuiButton v, string tag)
     {
-        CoinDbo cinbdbo = new CoinDbo();
-        int total = cinbdbo.CoinNum();
+        CoinDbo coinDbo = new CoinDbo();
+        int total = coinDbo.CoinNum();
         int currentCost = 0;
         if (tag == null || tag.Trim().Equals(string.Empty))
         {
@@ -478,7 +478,7 @@ public class LevelManager : MonoBehaviour
             {
                 if (chartsArray[i] != null)
                 {
-                    cinbdbo.BuyTool(chartsArray[i].Tag, 1);
+                    coinDbo.BuyTool(chartsArray[i].Tag, 1);
                 }
             }
         }
@@ -1219,11 +1219,11 @@ public class LevelManager : MonoBehaviour
     public void GetIntegral( string integral )
     {
         PlayerPrefs.SetInt( CoinDbo.KEY_TOTAL_COIN, PlayerPrefs.GetInt( CoinDbo.KEY_TOTAL_COIN, 0 ) + int.Parse( integral ) );
-        CoinDbo coninDbo = new CoinDbo();
-        totalCoinBar = CreateCoinBar(0, 0, coninDbo.CoinNum());
+        CoinDbo coinDbo = new CoinDbo();
+        totalCoinBar = CreateCoinBar(0, 0, coinDbo.CoinNum());
         if (chart7 != null)
         {
-            shopCoinTotal = CreateCoinBars(chart7.Left, chart7.Bottom + Screen.height * 0.04f, coninDbo.CoinNum());
+            shopCoinTotal = CreateCoinBars(chart7.Left, chart7.Bottom + Screen.height * 0.04f, coinDbo.CoinNum());
         }
 
         ShopParamStart();
