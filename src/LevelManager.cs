@@ -656,27 +656,27 @@ public class LevelManager : MonoBehaviour
 
         Rect r = new Rect(0, ( v.Height - levelH)/2, 0, 0 );
 
-        int num = (price % 100) % 10;
-        int nums = (int)Mathf.FloorToInt(price / 10) % 10;
-        int numss = (int)Mathf.FloorToInt(price / 100);
+        int onesDigit = (price % 100) % 10;
+        int tensDigit = Mathf.FloorToInt(price / 10) % 10;
+        int hundredsDigit = Mathf.FloorToInt(price / 100);
 
-        if (numss > 0)
+        if (hundredsDigit > 0)
         {
             GuiView v1 = new GuiView(levelW, levelH);
-            v1.Bacground = levelIcons[numss];
+            v1.Bacground = levelIcons[hundredsDigit];
             v1.Margin = r;
             guiLayout.addView(v1);
         }
-        if (numss != 0 || nums != 0)
+        if (hundredsDigit != 0 || tensDigit != 0)
         {
             GuiView v1 = new GuiView(levelW, levelH);
-            v1.Bacground = levelIcons[nums];
+            v1.Bacground = levelIcons[tensDigit];
             v1.Margin = r;
             guiLayout.addView(v1);
         }
 
         GuiView v2 = new GuiView(levelW, levelH);
-        v2.Bacground = levelIcons[num];
+        v2.Bacground = levelIcons[onesDigit];
         v2.Margin = r;
         guiLayout.addView(v2);
 
@@ -903,7 +903,7 @@ public class LevelManager : MonoBehaviour
         float wFootUtil = 20.0f;
         float wFootTotal = (Screen.width / 2) - ((numberSubLevelPages / 2) * wFootX * 1.5f);
         int star = 0;
-        int numberd = 0;
+        int levelNumber = 0;
         for (int page = 0; page < numberSubLevelPages; page++)
         {
             float subLevelLeft = currentSubLevelLeft + page * Screen.width;
@@ -969,36 +969,36 @@ public class LevelManager : MonoBehaviour
                                 {
                                     Rect subLevelnumberRect = new Rect(subLevelRect.x - (subLevelRect.width / 18), subLevelRect.y + subLevelRect.height - (subLevelRect.width / 1.2f), (subLevelRect.width / 4), subLevelRect.width / 2.8f);
                                     
-                                    numberd = subLevelItem + 1;
+                                    levelNumber = subLevelItem + 1;
 
-                                    int num = (numberd % 100) % 10;
-                                    int nums = (int)Mathf.FloorToInt(numberd / 10) % 10;
-                                    int numss = (int)Mathf.FloorToInt(numberd / 100);
+                                    int onesDigit = (levelNumber % 100) % 10;
+                                    int tensDigit = Mathf.FloorToInt(levelNumber / 10) % 10;
+                                    int hundredsDigit = Mathf.FloorToInt(levelNumber / 100);
 
                                     Texture2D texture;
-                                    switch (numberd.ToString().Length)
+                                    switch (levelNumber.ToString().Length)
                                     {
                                         case 1:
-                                            texture = levelIcons[num];
+                                            texture = levelIcons[onesDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width * 1.5f;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
                                             break;
                                         case 2:
-                                            texture = levelIcons[nums];
+                                            texture = levelIcons[tensDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
-                                            texture = levelIcons[num];
+                                            texture = levelIcons[onesDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
                                             break;
                                         case 3:
-                                            texture = levelIcons[numss];
+                                            texture = levelIcons[hundredsDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width * 0.8f;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
-                                            texture = levelIcons[nums];
+                                            texture = levelIcons[tensDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width * 0.8f;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
-                                            texture = levelIcons[num];
+                                            texture = levelIcons[onesDigit];
                                             subLevelnumberRect.x = subLevelnumberRect.x + subLevelnumberRect.width * 0.8f;
                                             GUI.DrawTexture(subLevelnumberRect, texture);
                                             break;
