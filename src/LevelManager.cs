@@ -775,9 +775,9 @@ public class LevelManager : MonoBehaviour
 
             for (int i = 0; i < stars.Length; i++)
             {
-                int num = int.Parse(stars[i]);
-                starNumbers.Add(num);
-                totalStart += num;
+                int starCount = int.Parse(stars[i]);
+                starNumbers.Add(starCount);
+                totalStart += starCount;
             }
         }
 
@@ -789,7 +789,7 @@ public class LevelManager : MonoBehaviour
 
         currentChoose = ChooseLevel.SubLevel;
         numberSubLevelItems = maxSubLevels[parentLevel];
-        numberSubLevelPages = (int)Mathf.CeilToInt(numberSubLevelItems / (numberItemPerRow * numberRowPerPage));
+        numberSubLevelPages = Mathf.CeilToInt(numberSubLevelItems / (numberItemPerRow * numberRowPerPage));
         subLevelButtonWidth = (float)Screen.width / (numberItemPerRow * 1.15f + 0.2f);
 
         dY = (Screen.height - numberRowPerPage * subLevelButtonWidth) / (numberRowPerPage + 10);
@@ -801,7 +801,7 @@ public class LevelManager : MonoBehaviour
         nextSubLevelLeft = currentSubLevelLeft;
         currentSubLevelPage = 0;
 
-        int nextPage = (int)Mathf.CeilToInt(curLevel / (numberItemPerRow * numberRowPerPage ) );
+        int nextPage = Mathf.CeilToInt(curLevel / (numberItemPerRow * numberRowPerPage ) );
 
         ScrollPage(nextPage);
     }
@@ -1062,26 +1062,26 @@ public class LevelManager : MonoBehaviour
         bigStarRect.height = bigStarRect.width;
 
         bigStarRect.y = Screen.height * 0.045f + (dY + subLevelButtonWidth) * 5 + dY + Screen.height * 0.05f;
-        int startNum = totalStart;
+        int starTotal = totalStart;
 
-        int numLevels = startNum % 100 % 10;
-        int numsLevels = (int)Mathf.FloorToInt(startNum / 10) % 10;
-        int numssLevels = (int)Mathf.FloorToInt(startNum / 100);
+        int starOnes = starTotal % 100 % 10;
+        int starTens = Mathf.FloorToInt(starTotal / 10) % 10;
+        int starHundreds = Mathf.FloorToInt(starTotal / 100);
 
         Rect numberRect = new Rect();
         numberRect.width = Screen.width * 0.05f;
         numberRect.height = Screen.height * 0.04f;
 
-        bigStarRect.x = Screen.width - (startSubLevelLeft + (startNum.ToString().Length + 4) * numberRect.width + bigStarRect.width);
+        bigStarRect.x = Screen.width - (startSubLevelLeft + (starTotal.ToString().Length + 4) * numberRect.width + bigStarRect.width);
         numberRect.x = bigStarRect.x + bigStarRect.width;
         numberRect.y = Screen.height * 0.04f + (dY + subLevelButtonWidth) * 5 + dY + Screen.height * 0.05f + (Screen.width * 0.11f - Screen.height * 0.05f) / 2;
 
         GUI.DrawTexture(bigStarRect, BigStar);
 
-        switch (startNum.ToString().Length)
+        switch (starTotal.ToString().Length)
         {
             case 1:
-                Texture2D backgroundTexture = levelIcons[numLevels];
+                Texture2D backgroundTexture = levelIcons[starOnes];
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
                 backgroundTexture = levelIcons[levelIcons.Length - 1];
@@ -1102,10 +1102,10 @@ public class LevelManager : MonoBehaviour
                 break;
 
             case 2:
-                backgroundTexture = levelIcons[numsLevels];
+                backgroundTexture = levelIcons[starTens];
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
-                backgroundTexture = levelIcons[numLevels];
+                backgroundTexture = levelIcons[starOnes];
                 numberRect.x = numberRect.x + numberRect.width;
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
@@ -1127,14 +1127,14 @@ public class LevelManager : MonoBehaviour
                 GUI.DrawTexture(numberRect, backgroundTexture);
                 break;
             case 3:
-                backgroundTexture = levelIcons[numssLevels];
+                backgroundTexture = levelIcons[starHundreds];
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
-                backgroundTexture = levelIcons[numsLevels];
+                backgroundTexture = levelIcons[starTens];
                 numberRect.x = numberRect.x + numberRect.width;
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
-                backgroundTexture = levelIcons[numLevels];
+                backgroundTexture = levelIcons[starOnes];
                 numberRect.x = numberRect.x + numberRect.width;
                 GUI.DrawTexture(numberRect, backgroundTexture);
 
