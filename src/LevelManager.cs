@@ -695,15 +695,15 @@ public class LevelManager : MonoBehaviour
         float levelH = 0.8f * coinView.Height;
         float levelW = 0.8f * (coinView.Height / levelIcons[0].height) * levelIcons[0].width;
 
-        char[] b = currentCoin.ToCharArray();
-        float left = coinView.Width + b.Length * levelW;
+        char[] digits = currentCoin.ToCharArray();
+        float barWidth = coinView.Width + digits.Length * levelW;
         
-        GuiLinearLayout lLayout = new GuiLinearLayout((Screen.width - left) / 2, t);
+        GuiLinearLayout lLayout = new GuiLinearLayout((Screen.width - barWidth) / 2, t);
         lLayout.addView(coinView);
-        for (int i = 0; i < b.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             GuiView levelView = new GuiView(levelW * 0.85f, levelH * 0.85f);
-            levelView.Bacground = levelIcons[int.Parse(string.Empty + b[i])];
+            levelView.Bacground = levelIcons[int.Parse(string.Empty + digits[i])];
             levelView.Margin = new Rect(0, (coinBar.Height - levelView.Height) / 2, 0, 0);
             lLayout.addView(levelView);
         }
@@ -722,15 +722,15 @@ public class LevelManager : MonoBehaviour
         float levelH = 0.8f * coinView.Height;
         float levelW = 0.8f * (coinView.Height / levelIcons[0].height) * levelIcons[0].width;
 
-        char[] b = currentCoin.ToCharArray();
-        float left = coinView.Width + b.Length * levelW;
+        char[] digits = currentCoin.ToCharArray();
+        float barWidth = coinView.Width + digits.Length * levelW;
 
         GuiLinearLayout lLayout = new GuiLinearLayout(l, t);
         lLayout.addView(coinView);
-        for (int i = 0; i < b.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             GuiView levelView = new GuiView(levelW * 0.85f, levelH * 0.85f);
-            levelView.Bacground = levelIcons[int.Parse(string.Empty + b[i])];
+            levelView.Bacground = levelIcons[int.Parse(string.Empty + digits[i])];
             levelView.Margin = new Rect(0, (coinBar.Height - levelView.Height) / 2, 0, 0);
             lLayout.addView(levelView);
         }
@@ -883,7 +883,7 @@ public class LevelManager : MonoBehaviour
         return startSubLevelLeft - currentSubLevelPage * Screen.width;
     }
 
-    bool Contanst<T>(T[] ts, T t)
+    bool Contains<T>(T[] ts, T t)
     {
         foreach (T item in ts)
         {
