@@ -308,24 +308,24 @@ public class LevelManager : MonoBehaviour
         GuiView cart9 = CreateChartView("cart9");
         cart9.Margin = new Rect(shopArrow.width * realScale, 0, 0, 0);
         chartLayout3.addView(cart9);
-        GuiView r1 = chartLayout3.findViewByTag("cart7");
-        GuiView r2 = chartLayout3.findViewByTag("cart8");
-        GuiView r3 = chartLayout3.findViewByTag("cart9");
+        GuiView cart7 = chartLayout3.findViewByTag("cart7");
+        GuiView cart8 = chartLayout3.findViewByTag("cart8");
+        GuiView lastCart = chartLayout3.findViewByTag("cart9");
         shopItemBalloon = CreateProductView(itemBalloon);
-        shopItemBalloon.ReDrawByCenter(r1.ViewRect.center);
+        shopItemBalloon.ReDrawByCenter(cart7.ViewRect.center);
         shopItemBalloon.Tag = TAG_SHOP_BALLOON;
 
         shopItemBulldozer = CreateProductView(itemBulldozer);
-        shopItemBulldozer.ReDrawByCenter(r2.ViewRect.center);
+        shopItemBulldozer.ReDrawByCenter(cart8.ViewRect.center);
         shopItemBulldozer.Tag = TAG_SHOP_BULLDOZER;
 
-        shopPrice5 = CreatePriceView(r1.Left, r1.Bottom, 200);
-        shopPrice6 = CreatePriceView(r2.Left, r2.Bottom, 200);
+        shopPrice5 = CreatePriceView(cart7.Left, cart7.Bottom, 200);
+        shopPrice6 = CreatePriceView(cart8.Left, cart8.Bottom, 200);
 
-        shopCoinTotal = CreateCoinBars(r1.Left, r1.Bottom + Screen.height * 0.04f, coinDbo.CoinNum());
+        shopCoinTotal = CreateCoinBars(cart7.Left, cart7.Bottom + Screen.height * 0.04f, coinDbo.CoinNum());
 
         freeButton = new GuiButton(integralButton.width * realScale, integralButton.height * realScale);
-        freeButton.ReDraw(r3.Right - freeButton.Width, r1.Bottom + Screen.height * 0.02f);
+        freeButton.ReDraw(lastCart.Right - freeButton.Width, cart7.Bottom + Screen.height * 0.02f);
         freeButton.Bacground = integralButton;
         freeButton.Tag = TAG_SHOP_INTEGRAL;
         freeButton.OnClick += OnButtonClickHandle;
