@@ -255,9 +255,9 @@ public class Levels : MonoBehaviour {
 		// "level_btn_5" gives 4. A name that does not parse gives -1.
 		int curLevel = NgConvert.ToInt(strLevel, 0) - 1;
 		Debug.Log ("curLevel:" + curLevel);
-		UISprite spriteTmp = goBtn.transform.Find ("image_level_bg").GetComponent<UISprite> ();
+		UISprite levelBg = goBtn.transform.Find ("image_level_bg").GetComponent<UISprite> ();
 		// The gate_level_bg_0 background set by setLevelStar serves as the lock flag here.
-		if (spriteTmp.spriteName != "gate_level_bg_0") {
+		if (levelBg.spriteName != "gate_level_bg_0") {
 			StartCoroutine (GotoPlayGame (curLevel));
 		}
 	}
@@ -335,9 +335,9 @@ public class Levels : MonoBehaviour {
 	}
 
 	public void showSytatraPackage(){
-		AndroidJavaClass jo = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject cs = jo.GetStatic<AndroidJavaObject> ("currentActivity");
-		cs.Call("showSytatraPackage", "LevelsScript");  
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
+		activity.Call("showSytatraPackage", "LevelsScript");  
 	}
 	// call back methor
 	public void GetPackageResult(string tools){
