@@ -59,13 +59,13 @@ public class LevelsData {
 	}
 	
 	public dataItem GetDataItem(int level) {
-		dataItem tmp = null;
+		dataItem item = null;
 		// level is a list position and is not matched against the item's fields. A level past the
 		// end gives null. A negative level passes the check and the indexer throws.
 		if (MyList != null && MyList.Count > level) {
-			tmp = MyList [level];
+			item = MyList [level];
 		}
-		return tmp;
+		return item;
 	}
 	
 	private bool FileIsExistsAtPath(string fullFilePathName) {
