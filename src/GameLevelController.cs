@@ -243,17 +243,17 @@ public class GameLevelController : MonoBehaviour
 		
 		if(LoadingController.gameStatus.playStatus == PlayStatus.Play && LoadingController.runingBunCount == 0)
 		{
-			bool flag = true;
+			bool allGoalsMet = true;
 			foreach(TargetValue tv in LoadingController.gameTarget.List)
 			{
 				if(tv.Total - tv.Rest > 0)
 				{
-					flag = false;
+					allGoalsMet = false;
 				}
 			}
 			if(LoadingController.gameTarget.Rest <= 0)
 			{
-				if(flag && gameOver)//游戏成功，目标达到，步数少于目标
+				if(allGoalsMet && gameOver)//游戏成功，目标达到，步数少于目标
 				{
 					//游戏已经返回进入结算对话框
 					LoadingController.gameStatus.playStatus = PlayStatus.Pause;
@@ -267,7 +267,7 @@ public class GameLevelController : MonoBehaviour
 					gameOver = false;
 				}	
 			}
-			else if(flag && gameOver)//游戏成功，目标达到
+			else if(allGoalsMet && gameOver)//游戏成功，目标达到
 			{
 				LoadingController.gameStatus.playStatus = PlayStatus.Pause;
 				OnGameStageClear();
