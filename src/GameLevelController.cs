@@ -439,19 +439,18 @@ public class GameLevelController : MonoBehaviour
         //统计游戏得分
         ulong iCurScore = LoadingController.gameStatus.totalScore;//当前分
 
-		ulong iTotalTopScore = 0;
-		iTotalTopScore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE,"0"));
+		ulong iTopScore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE,"0"));
 		ulong iTotalScore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOTAL_SCORE,"0"));
 		iTotalScore += iCurScore;
 		
 		PlayerPrefs.SetString(Const.KEY_TOTAL_SCORE,iTotalScore + string.Empty);
-		if(iCurScore > iTotalTopScore)
+		if(iCurScore > iTopScore)
 		{
 			PlayerPrefs.SetString(Const.KEY_TOP_SCORE, string.Empty + iCurScore);
-			ulong iTotalTopScore1 = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOTAL_TOP_SCORE,"0"));
-			iTotalTopScore1 = iCurScore;
+			ulong iTotalTopScore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOTAL_TOP_SCORE,"0"));
+			iTotalTopScore = iCurScore;
 
-			PlayerPrefs.SetString(Const.KEY_TOTAL_TOP_SCORE,iTotalTopScore1+string.Empty);
+			PlayerPrefs.SetString(Const.KEY_TOTAL_TOP_SCORE,iTotalTopScore+string.Empty);
 		}
 
 
