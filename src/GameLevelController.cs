@@ -125,8 +125,8 @@ public class GameLevelController : MonoBehaviour
 		float fovValue = 60f;
 		float camZ = 0.0f;
 
-		ScreenAspectRatio sC = SyvolinHelper.GetScreenAspectRatio();
-		switch(sC)
+		ScreenAspectRatio aspectRatio = SyvolinHelper.GetScreenAspectRatio();
+		switch(aspectRatio)
 		{
 		case ScreenAspectRatio.AR_16_10_1920x1200://MPad:4,HTC
 			string labelTextC = "Android 16:10 W=" + Screen.width + " H=" + Screen.height;
@@ -196,16 +196,16 @@ public class GameLevelController : MonoBehaviour
 			
 		}
 		
-		Camera[] ca = Camera.allCameras;
-		foreach(Camera cm in ca)
+		Camera[] cameras = Camera.allCameras;
+		foreach(Camera cam in cameras)
 		{
-			if(cm.name.Equals("Camera-Game-3D"))
+			if(cam.name.Equals("Camera-Game-3D"))
 			{
-				Vector3 pos = cm.transform.position;
-				cm.transform.position = new Vector3(pos.x,pos.y, camZ );
+				Vector3 pos = cam.transform.position;
+				cam.transform.position = new Vector3(pos.x,pos.y, camZ );
 				continue;
 			}
-			cm.fieldOfView = fovValue;
+			cam.fieldOfView = fovValue;
 		}
 		//---------------------------------------------------
 
