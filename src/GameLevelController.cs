@@ -953,17 +953,17 @@ public class GameLevelController : MonoBehaviour
 		TextAsset tx = (TextAsset)Resources.Load(levelFile);
 		JsonData json = JsonMapper.ToObject(tx.text);
 		
-		int r = (int)json["row"];
-		int c = (int)json["col"];
+		int rows = (int)json["row"];
+		int columns = (int)json["col"];
 		
-		float w = (normalScreenWidth - normalBoardWidth*2)/(float)c;
-		float bunScale = w/(normalBunWidth);
+		float gridWidth = (normalScreenWidth - normalBoardWidth*2)/(float)columns;
+		float bunScale = gridWidth/(normalBunWidth);
 
-		GameSizeItem gsC  = new GameSizeItem(c,r,w,bunScale,5);
+		GameSizeItem levelSize  = new GameSizeItem(columns,rows,gridWidth,bunScale,5);
 
-		LoadingController.gameSize = gsC;
+		LoadingController.gameSize = levelSize;
 
-		BunTableController.Instance.SetGameTableSize(gsC);	//生成棋盘
+		BunTableController.Instance.SetGameTableSize(levelSize);	//生成棋盘
 		UserDataController.Instance.BeginNewGame();
 		
 		BunTableController.Instance.ShowGameTable();
@@ -974,20 +974,20 @@ public class GameLevelController : MonoBehaviour
 		LoadingController.curRowIndex = 0;
 		gameOver=true;
 
-		if(gsC.rows > Const.SCREEN_ROWS_COUNT)
+		if(levelSize.rows > Const.SCREEN_ROWS_COUNT)
 		{
 			GameObject go = GameObject.Find("BunTable");
 			Vector3 goPos = go.transform.position;
 
-            GridCell fIndex = BunTableController.Instance.GetGridCellByXY(0, 0);
-			GridCell sIndex = BunTableController.Instance.GetGridCellByXY(0, 1);
-			LoadingController.bunHeight = sIndex.Bun.transform.position.y - fIndex.Bun.transform.position.y;
-			float off = LoadingController.bunHeight * (gsC.rows - Const.SCREEN_ROWS_COUNT);
+            GridCell firstCell = BunTableController.Instance.GetGridCellByXY(0, 0);
+			GridCell secondCell = BunTableController.Instance.GetGridCellByXY(0, 1);
+			LoadingController.bunHeight = secondCell.Bun.transform.position.y - firstCell.Bun.transform.position.y;
+			float off = LoadingController.bunHeight * (levelSize.rows - Const.SCREEN_ROWS_COUNT);
 			
 			Vector3 tarPos = new Vector3(goPos.x,goPos.y - off,goPos.z ); //未来目标位置
 			
 			LoadingController.gameStatus.playStatus = PlayStatus.Moving;
-			LoadingController.curRowIndex = gsC.rows - Const.SCREEN_ROWS_COUNT;
+			LoadingController.curRowIndex = levelSize.rows - Const.SCREEN_ROWS_COUNT;
 			//一帧移动一个，全部移动需要行数*一帧的时间
 			BunTableController.Instance.MoveToPosition(go, tarPos, Const.SCREEN_ROWS_COUNT * Const.TimeByMoveToScreenPerRow, 3f );
 		}
