@@ -608,24 +608,24 @@ public class GameLevelController : MonoBehaviour
 	}
 	public void BuyTools()
 	{
-		UISprite bTIS = panelBuyItem.transform.Find("image_set").GetComponent<UISprite>();
-		int cC = dbo.CoinNum();
+		UISprite itemSprite = panelBuyItem.transform.Find("image_set").GetComponent<UISprite>();
+		int coinCount = dbo.CoinNum();
 
-		if(bTIS.spriteName == "bomb_move" && cC >= CoinDbo.PRICE_TOOL_BOMB)
+		if(itemSprite.spriteName == "bomb_move" && coinCount >= CoinDbo.PRICE_TOOL_BOMB)
 		{
 			dbo.BuyTool(CoinDbo.KEY_TOOL_BOMB, 1);
 			UILabel bombNum = GameObject.Find("Label_bomb_cnt").GetComponent<UILabel>();
 			bombNum.text = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BOMB).ToString();
 		}
 	
-		if(bTIS.spriteName == "colour_red" && cC >= CoinDbo.PRICE_TOOL_BALLOON)
+		if(itemSprite.spriteName == "colour_red" && coinCount >= CoinDbo.PRICE_TOOL_BALLOON)
 		{
 			dbo.BuyTool(CoinDbo.KEY_TOOL_BALLOON, 1);
 			UILabel colorNum = GameObject.Find("Label_color_cnt").GetComponent<UILabel>();
 			colorNum.text = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BALLOON).ToString();
 		}
 
-		if(bTIS.spriteName == "cross_move" && cC >= CoinDbo.PRICE_TOOL_THUNDER)
+		if(itemSprite.spriteName == "cross_move" && coinCount >= CoinDbo.PRICE_TOOL_THUNDER)
 		{
 			dbo.BuyTool(CoinDbo.KEY_TOOL_THUNDER, 1);
 			UILabel thunderNum = GameObject.Find("Label_cross_cnt").GetComponent<UILabel>();
@@ -633,7 +633,7 @@ public class GameLevelController : MonoBehaviour
 		}
 
 
-		if(bTIS.spriteName == "push_move" && cC >= CoinDbo.PRICE_TOOL_BULLDOZER)
+		if(itemSprite.spriteName == "push_move" && coinCount >= CoinDbo.PRICE_TOOL_BULLDOZER)
 		{
 			dbo.BuyTool(CoinDbo.KEY_TOOL_BULLDOZER, 1);
 			UILabel bullldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
@@ -645,17 +645,17 @@ public class GameLevelController : MonoBehaviour
 
 	public void OnBuyTools(GameObject go)
 	{
-		UILabel bTIN = panelBuyItem.transform.Find("item_number").GetComponent<UILabel>();
-		UILabel bTC = panelBuyItem.transform.Find("total_number").GetComponent<UILabel>();
+		UILabel priceLabel = panelBuyItem.transform.Find("item_number").GetComponent<UILabel>();
+		UILabel coinTotalLabel = panelBuyItem.transform.Find("total_number").GetComponent<UILabel>();
 		
-		UISprite bTIS = panelBuyItem.transform.Find("image_set").GetComponent<UISprite>();
+		UISprite itemSprite = panelBuyItem.transform.Find("image_set").GetComponent<UISprite>();
 
 		
 		bool ShowBuyItemPanel = false;
-		int cC = dbo.CoinNum();
+		int coinCount = dbo.CoinNum();
 
 		//炸弹
-		bTC.text = cC.ToString();
+		coinTotalLabel.text = coinCount.ToString();
 		if(go.name == "btn_shop_bomb")
 		{
 			UILabel bombNum = GameObject.Find("Label_bomb_cnt").GetComponent<UILabel>();
@@ -664,10 +664,10 @@ public class GameLevelController : MonoBehaviour
 			{
 				return;
 			}
-			if(cC >= CoinDbo.PRICE_TOOL_BOMB)
+			if(coinCount >= CoinDbo.PRICE_TOOL_BOMB)
 			{
-				bTIS.spriteName = "bomb_move";
-				bTIN.text = CoinDbo.PRICE_TOOL_BOMB.ToString();
+				itemSprite.spriteName = "bomb_move";
+				priceLabel.text = CoinDbo.PRICE_TOOL_BOMB.ToString();
 
 				ShowBuyItemPanel = true;
 			}
@@ -684,10 +684,10 @@ public class GameLevelController : MonoBehaviour
 				return;
 			}
 
-			if(cC >= CoinDbo.PRICE_TOOL_BALLOON)
+			if(coinCount >= CoinDbo.PRICE_TOOL_BALLOON)
 			{
-				bTIS.spriteName = "colour_red";
-				bTIN.text = CoinDbo.PRICE_TOOL_BALLOON.ToString();
+				itemSprite.spriteName = "colour_red";
+				priceLabel.text = CoinDbo.PRICE_TOOL_BALLOON.ToString();
 				
 				ShowBuyItemPanel = true;
 			}
@@ -703,10 +703,10 @@ public class GameLevelController : MonoBehaviour
 				return;
 			}
 
-			if(cC >= CoinDbo.PRICE_TOOL_THUNDER)
+			if(coinCount >= CoinDbo.PRICE_TOOL_THUNDER)
 			{
-				bTIS.spriteName = "cross_move";
-				bTIN.text = CoinDbo.PRICE_TOOL_THUNDER.ToString();
+				itemSprite.spriteName = "cross_move";
+				priceLabel.text = CoinDbo.PRICE_TOOL_THUNDER.ToString();
 				
 				ShowBuyItemPanel = true;
 			}
@@ -722,10 +722,10 @@ public class GameLevelController : MonoBehaviour
 				return;
 			}
 
-			if(cC >= CoinDbo.PRICE_TOOL_BULLDOZER)
+			if(coinCount >= CoinDbo.PRICE_TOOL_BULLDOZER)
 			{
-				bTIS.spriteName = "push_move";
-				bTIN.text = CoinDbo.PRICE_TOOL_BULLDOZER.ToString();
+				itemSprite.spriteName = "push_move";
+				priceLabel.text = CoinDbo.PRICE_TOOL_BULLDOZER.ToString();
 				
 				ShowBuyItemPanel = true;
 			}
