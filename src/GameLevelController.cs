@@ -320,19 +320,19 @@ public class GameLevelController : MonoBehaviour
 			thunderNum.text = string.Empty;
 		}
 
-		int bullldozerC = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BULLDOZER);
-		UILabel bullldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
-		UISprite bullldozerItem = GameObject.Find("push_image_set").GetComponent<UISprite>();
+		int bulldozerC = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BULLDOZER);
+		UILabel bulldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
+		UISprite bulldozerItem = GameObject.Find("push_image_set").GetComponent<UISprite>();
 		
-		if(bullldozerC > 0)
+		if(bulldozerC > 0)
 		{
-			bullldozerItem.spriteName = "shop_bar_tool_count";
-			bullldozerNum.text = bullldozerC.ToString();
+			bulldozerItem.spriteName = "shop_bar_tool_count";
+			bulldozerNum.text = bulldozerC.ToString();
 		}
 		else
 		{
-			bullldozerItem.spriteName = "shop_bar_tool_add";
-			bullldozerNum.text = string.Empty;
+			bulldozerItem.spriteName = "shop_bar_tool_add";
+			bulldozerNum.text = string.Empty;
 		}
 
 		if(shadeBackGround.enabled && shadeAlpha <= 0.78431f)
@@ -636,8 +636,8 @@ public class GameLevelController : MonoBehaviour
 		if(itemSprite.spriteName == "push_move" && coinCount >= CoinDbo.PRICE_TOOL_BULLDOZER)
 		{
 			dbo.BuyTool(CoinDbo.KEY_TOOL_BULLDOZER, 1);
-			UILabel bullldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
-			bullldozerNum.text = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BULLDOZER).ToString();
+			UILabel bulldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
+			bulldozerNum.text = dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BULLDOZER).ToString();
 		}
 
 		OnBuyItemClose();
@@ -715,9 +715,9 @@ public class GameLevelController : MonoBehaviour
 		//钻头
 		if(go.name == "btn_shop_push")
 		{
-			UILabel bullldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
+			UILabel bulldozerNum = GameObject.Find("Label_push_cnt").GetComponent<UILabel>();
 			
-			if(bullldozerNum.text != string.Empty)
+			if(bulldozerNum.text != string.Empty)
 			{
 				return;
 			}
