@@ -10,8 +10,7 @@ public class PreLoadSetting : MonoBehaviour
 	/// </summary>
 	void Awake () {
 		
-		GameObject obj = null;
-		obj = GameObject.Find("Panel-StageClear");
+		GameObject obj = GameObject.Find("Panel-StageClear");
 		if (null != obj) {
 			obj.SetActive(false);		
 		}
