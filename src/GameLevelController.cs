@@ -1000,8 +1000,8 @@ public class GameLevelController : MonoBehaviour
 	//结束游戏
 	private void SaveAndQuitGameWithPlaying()
 	{
-		LevelsStore lS = new LevelsStore();
-		lS.SaveGameStar();
+		LevelsStore levelsStore = new LevelsStore();
+		levelsStore.SaveGameStar();
 		
 		iTween.Stop();
 
@@ -1012,8 +1012,8 @@ public class GameLevelController : MonoBehaviour
 	{
 		iTween.Stop();
 
-		LevelsStore lS = new LevelsStore();
-		lS.SaveGameStar();
+		LevelsStore levelsStore = new LevelsStore();
+		levelsStore.SaveGameStar();
 		dbo.ClearTempTools();
 		
 		Application.LoadLevel("Levels");
@@ -1024,8 +1024,8 @@ public class GameLevelController : MonoBehaviour
 	{
 		StartCoroutine(setShadeBackGround());
 
-		LevelsStore lS = new LevelsStore();
-		lS.SaveGameStar();
+		LevelsStore levelsStore = new LevelsStore();
+		levelsStore.SaveGameStar();
 		dbo.ClearTempTools();
 
 		LoadingController.gameStatus.playStatus = PlayStatus.Next;
@@ -1042,8 +1042,8 @@ public class GameLevelController : MonoBehaviour
 	private void QuitGame()
 	{
 		StartCoroutine(setShadeBackGround());
-		LevelsStore lS = new LevelsStore();
-		lS.SaveGameStar();
+		LevelsStore levelsStore = new LevelsStore();
+		levelsStore.SaveGameStar();
 
 		LoadingController.gameStatus.playStatus = PlayStatus.Retry;
 		dbo.ClearTempTools();
