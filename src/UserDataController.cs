@@ -65,11 +65,9 @@ public class UserDataController : MonoBehaviour
 		string targetText = string.Empty;
 		string phrase = string.Empty;
 		
-		TargetValue tv;
-		
 		// Only the first target decides which goal layout is shown; the list must not be empty.
-		tv = (TargetValue)LoadingController.gameTarget.List[0];
-		if((BunEffect)tv.Effect ==  BunEffect.Score)
+		TargetValue tv = (TargetValue)LoadingController.gameTarget.List[0];
+		if(tv.Effect ==  BunEffect.Score)
 		{
 			spColorText.enabled = false;
 			spGuidText.enabled = false;
@@ -84,7 +82,7 @@ public class UserDataController : MonoBehaviour
 			targetText = tv.Total.ToString();
 		}
 		
-		if((BunEffect)tv.Effect ==  BunEffect.Counter)
+		if(tv.Effect ==  BunEffect.Counter)
 		{
 			spColorText.enabled = false;
 			spGuidText.enabled = false;
@@ -97,7 +95,7 @@ public class UserDataController : MonoBehaviour
 			spTarget.spriteName = "counter_blue";
 			lblScoreNumber.text = tv.Total.ToString();
 			
-			if((BunType)tv.Type ==  BunType.Other)
+			if(tv.Type ==  BunType.Other)
 			{
 				// Both branches produce the same text, so the target type does not change the
 				// result here.
@@ -109,7 +107,7 @@ public class UserDataController : MonoBehaviour
 			}
 		}
 		
-		if((BunEffect)tv.Effect ==  BunEffect.Guid)
+		if(tv.Effect ==  BunEffect.Guid)
 		{
 			spColorText.enabled = false;
 			spCageText.enabled = false;
@@ -123,7 +121,7 @@ public class UserDataController : MonoBehaviour
 			
 			lblScoreNumber.text = tv.Total.ToString();
 			
-			if((BunType)tv.Type ==  BunType.Other)
+			if(tv.Type ==  BunType.Other)
 			{
 				targetText = targetText + tv.Rest.ToString() + "/" + tv.Total.ToString();
 			}
@@ -133,7 +131,7 @@ public class UserDataController : MonoBehaviour
 			}
 		}
 		
-		if((BunEffect)tv.Effect ==  BunEffect.Pet)
+		if(tv.Effect ==  BunEffect.Pet)
 		{
 			spColorText.enabled = false;
 			spCageText.enabled = false;
@@ -147,7 +145,7 @@ public class UserDataController : MonoBehaviour
 			lblScoreNumber.text = tv.Total.ToString();
 			
 			
-			if((BunType)tv.Type ==  BunType.Other)
+			if(tv.Type ==  BunType.Other)
 			{
 				targetText = targetText + tv.Rest.ToString() + "/" + tv.Total.ToString();
 			}
@@ -157,7 +155,7 @@ public class UserDataController : MonoBehaviour
 			}
 		}
 		
-		if((BunEffect)tv.Effect ==  BunEffect.Cage)
+		if(tv.Effect ==  BunEffect.Cage)
 		{
 			spColorText.enabled = false;
 			spPetText.enabled = false;
@@ -171,7 +169,7 @@ public class UserDataController : MonoBehaviour
 			lblScoreNumber.text = tv.Total.ToString();
 			
 			
-			if((BunType)tv.Type ==  BunType.Other)
+			if(tv.Type ==  BunType.Other)
 			{
 				targetText = targetText + tv.Rest.ToString() + "/" + tv.Total.ToString();
 			}
@@ -182,7 +180,7 @@ public class UserDataController : MonoBehaviour
 		}
 		
 		// 木箱
-		if((BunEffect)tv.Effect ==  BunEffect.Wood)
+		if(tv.Effect ==  BunEffect.Wood)
 		{
 			spColorText.enabled = false;
 			spPetText.enabled = false;
@@ -197,7 +195,7 @@ public class UserDataController : MonoBehaviour
 			lblScoreNumber.text = tv.Total.ToString();
 			
 			
-			if((BunType)tv.Type ==  BunType.Other)
+			if(tv.Type ==  BunType.Other)
 			{
 				targetText = targetText + tv.Rest.ToString() + "/" + tv.Total.ToString();
 			}
@@ -207,7 +205,7 @@ public class UserDataController : MonoBehaviour
 			}
 		}
 		// end 木箱
-		if((BunEffect)tv.Effect ==  BunEffect.Color)
+		if(tv.Effect ==  BunEffect.Color)
 		{
 			spCounterText.enabled = false;
 			spPetText.enabled = false;
