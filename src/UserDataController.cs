@@ -217,15 +217,15 @@ public class UserDataController : MonoBehaviour
 			//若为多颜色则循环判定，已完成的移除
 			for(int i=0; i<LoadingController.gameTarget.List.Count; i++)
 			{
-				TargetValue tv2 = (TargetValue)LoadingController.gameTarget.List[i];
-				if(tv2.Rest < tv2.Total)
+				TargetValue colorTarget = (TargetValue)LoadingController.gameTarget.List[i];
+				if(colorTarget.Rest < colorTarget.Total)
 				{
-					string bsName = "bun_" + tv2.Type.ToString().ToLower();
+					string bsName = "bun_" + colorTarget.Type.ToString().ToLower();
 					
 					spTargetType.spriteName = bsName;
 					spTarget.spriteName = bsName;
-					lblScoreNumber.text = tv2.Total.ToString();
-					targetText = targetText + tv2.Rest.ToString() + "/" + tv2.Total.ToString();
+					lblScoreNumber.text = colorTarget.Total.ToString();
+					targetText = targetText + colorTarget.Rest.ToString() + "/" + colorTarget.Total.ToString();
 					break;
 				}
 			}
