@@ -60,8 +60,7 @@ public class CoinDbo  {
 
     //得到道具数量
 	public int GetToolNumByName(string toolName) {
-		int toolNum = PlayerPrefs.GetInt(toolName, 0);
-		return toolNum;
+		return PlayerPrefs.GetInt(toolName, 0);
 	}
 	public void ClearTempTools() {
 		foreach(var item in EffectSetTemp) {
@@ -77,8 +76,7 @@ public class CoinDbo  {
 		foreach(var item in EffectSetTemp) {
 			int toolNum = PlayerPrefs.GetInt(item.Key, 0);
 			if(toolNum > 0) {
-				EffectTool et;
-				et = new EffectTool();
+				EffectTool et = new EffectTool();
 				et.toolName = item.Key;
 				et.Effect = item.Value;
 				list.Add(et);
@@ -98,8 +96,7 @@ public class CoinDbo  {
             int toolNum = PlayerPrefs.GetInt(item.Key, 0);
             if (toolNum > 0)
             {
-                EffectTool et;
-                et = new EffectTool();
+                EffectTool et = new EffectTool();
                 et.toolName = item.Key;
                 et.Effect = item.Value;
                 list.Add(et);
@@ -139,8 +136,7 @@ public class CoinDbo  {
     /// </summary>
     /// <returns></returns>
     public int CoinNum() {
-        int sumCoin = PlayerPrefs.GetInt(KEY_TOTAL_COIN,0);
-        return sumCoin;
+        return PlayerPrefs.GetInt(KEY_TOTAL_COIN,0);
     }
     /// <summary>
     /// 购买道具
