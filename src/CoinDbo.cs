@@ -108,24 +108,24 @@ public class CoinDbo  {
     /// <summary>
     /// 增加金币数量
     /// </summary>
-    /// <param name="c"></param>
-    public void AddCoin(int c)
+    /// <param name="coins"></param>
+    public void AddCoin(int coins)
     {
         int sumCoin = PlayerPrefs.GetInt(KEY_TOTAL_COIN,0);
-        if (sumCoin + c < int.MaxValue)
+        if (sumCoin + coins < int.MaxValue)
         {
-            PlayerPrefs.SetInt(KEY_TOTAL_COIN, sumCoin  + c);
+            PlayerPrefs.SetInt(KEY_TOTAL_COIN, sumCoin  + coins);
         } 
     }
     /// <summary>
     /// 消耗金币
     /// </summary>
-    /// <param name="c"></param>
+    /// <param name="coins"></param>
     /// <returns></returns>
-    public bool ConsumeCoin(int c) {
+    public bool ConsumeCoin(int coins) {
         int sumCoin = PlayerPrefs.GetInt(KEY_TOTAL_COIN,0);
-        if(sumCoin >= c) {
-            sumCoin = sumCoin - c;
+        if(sumCoin >= coins) {
+            sumCoin = sumCoin - coins;
             PlayerPrefs.SetInt(KEY_TOTAL_COIN, sumCoin);
             return true;
         }
