@@ -106,8 +106,8 @@ public class MainMenuController : MonoBehaviour {
             {
                 // The two keys use opposite encodings: isMuted stores 1 for muted, isMutedBg
                 // stores 0 for muted. Each checkbox is checked when its channel is muted.
-                int sm = PlayerPrefs.GetInt("isMuted", 0);
-                if (sm == 0)
+                int musicMutedPref = PlayerPrefs.GetInt("isMuted", 0);
+                if (musicMutedPref == 0)
                 {
                     checkboxComp.isChecked = false;
                 }
@@ -124,8 +124,8 @@ public class MainMenuController : MonoBehaviour {
             if (null != checkboxComp)
             {
                 // The default of 1 means sound starts on, with the box unchecked on first run.
-                int sm = PlayerPrefs.GetInt("isMutedBg", 1);
-                if (sm == 0)
+                int soundOnPref = PlayerPrefs.GetInt("isMutedBg", 1);
+                if (soundOnPref == 0)
                 {
                     checkboxComp.isChecked = true;
                 }
