@@ -413,12 +413,12 @@ public class MainMenuController : MonoBehaviour {
 	/// </summary>
 	public void GetPackageResult(string tools){
 		Debug.Log (tools);
-		string[] ta = tools.Split(',');
-		dbo.AddCoin(int.Parse(ta[4]));
-		dbo.AddTool(CoinDbo.KEY_TOOL_BOMB, int.Parse(ta[0]));
-		dbo.AddTool(CoinDbo.KEY_TOOL_THUNDER, int.Parse(ta[1]));
-		dbo.AddTool(CoinDbo.KEY_TOOL_BALLOON, int.Parse(ta[2]));
-		dbo.AddTool(CoinDbo.KEY_TOOL_BULLDOZER, int.Parse(ta[3]));
+		string[] counts = tools.Split(',');
+		dbo.AddCoin(int.Parse(counts[4]));
+		dbo.AddTool(CoinDbo.KEY_TOOL_BOMB, int.Parse(counts[0]));
+		dbo.AddTool(CoinDbo.KEY_TOOL_THUNDER, int.Parse(counts[1]));
+		dbo.AddTool(CoinDbo.KEY_TOOL_BALLOON, int.Parse(counts[2]));
+		dbo.AddTool(CoinDbo.KEY_TOOL_BULLDOZER, int.Parse(counts[3]));
 	}
 	
 }
