@@ -11,10 +11,10 @@ public class BottonShowTeach : MonoBehaviour
 	public static bool isItm2 = false;//道具２
 	public static bool isItm3 = false;//道具３
 	public static bool isItm4 = false;//道具４
-	int Itm_sigle1 ;
-	int Itm_sigle2 ;
-	int Itm_sigle3 ;
-	int Itm_sigle4 ;
+	int hintState1 ;
+	int hintState2 ;
+	int hintState3 ;
+	int hintState4 ;
 	private string Currentscore = string.Empty;
 	public static bool isAniminaOver;//对话框总开关
 	public GameObject BlackCollider_OBj;
@@ -63,13 +63,13 @@ public class BottonShowTeach : MonoBehaviour
 		Currentscore = score.text;
 	  // The value 5 in these keys marks the hint for that item as already completed, and it is
 	  // saved so the hint stays finished across sessions.
-	  Itm_sigle1 = PlayerPrefs.GetInt ("s1", 0);
-		Itm_sigle2 = PlayerPrefs.GetInt ("s2", 0);
-		Itm_sigle3 = PlayerPrefs.GetInt ("s3", 0);
-		Itm_sigle4 = PlayerPrefs.GetInt ("s4", 0);
+	  hintState1 = PlayerPrefs.GetInt ("s1", 0);
+		hintState2 = PlayerPrefs.GetInt ("s2", 0);
+		hintState3 = PlayerPrefs.GetInt ("s3", 0);
+		hintState4 = PlayerPrefs.GetInt ("s4", 0);
 		// Every branch switches all four colliders and hands, so leaving one out of a branch lets
 		// the previous item's objects stay active.
-		if (isItm1 && Itm_sigle1!=5 && isAniminaOver) {
+		if (isItm1 && hintState1!=5 && isAniminaOver) {
 			Colliders1.gameObject.SetActive (true);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (false);
@@ -97,12 +97,12 @@ public class BottonShowTeach : MonoBehaviour
 			// isPast is set outside this class; consuming it here stores the completed mark,
 			// clears the flag so it acts once, and hides the cover.
 			if (isPast) {
-				Itm_sigle1=5;
-				PlayerPrefs.SetInt ("s1", Itm_sigle1);
+				hintState1=5;
+				PlayerPrefs.SetInt ("s1", hintState1);
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm2 && Itm_sigle2!=5 && isAniminaOver) {
+		} else if (isItm2 && hintState2!=5 && isAniminaOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (true);
 			Colliders3.gameObject.SetActive (false);
@@ -125,12 +125,12 @@ public class BottonShowTeach : MonoBehaviour
 				tipCount2=1;
 			}
 			if (isPast) {
-				Itm_sigle2=5;
-				PlayerPrefs.SetInt ("s2", Itm_sigle2);
+				hintState2=5;
+				PlayerPrefs.SetInt ("s2", hintState2);
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm3 && Itm_sigle3!=5 && isAniminaOver) {
+		} else if (isItm3 && hintState3!=5 && isAniminaOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (true);
@@ -153,12 +153,12 @@ public class BottonShowTeach : MonoBehaviour
 				tipCount3=1;
 			}
 			if (isPast) {
-				Itm_sigle3=5;
-				PlayerPrefs.SetInt ("s3", Itm_sigle3);
+				hintState3=5;
+				PlayerPrefs.SetInt ("s3", hintState3);
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm4 && Itm_sigle4!=5 && isAniminaOver) {
+		} else if (isItm4 && hintState4!=5 && isAniminaOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (false);
@@ -183,8 +183,8 @@ public class BottonShowTeach : MonoBehaviour
 			}
 
 			if (isPast) {
-				Itm_sigle4=5;
-				PlayerPrefs.SetInt ("s4", Itm_sigle4);
+				hintState4=5;
+				PlayerPrefs.SetInt ("s4", hintState4);
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
