@@ -25,20 +25,20 @@ public class GuiDrag : MonoBehaviour
 	public static string SHOP_ITEM_PUSH = "Sprit_push";
 	public static string SHOP_ITEM_BRID = "Sprit_brid";
 
-    private int orginalDepth = 1;
+    private int originalDepth = 1;
     private float LastTouchTime;
-	private Vector3 orginalPos;
-    private Vector3 orginalScl;
+	private Vector3 originalPos;
+    private Vector3 originalScale;
 	void Awake()
 	{
 	}
 
 	void Start()
 	{
-		orginalPos = gameObject.transform.localPosition;
-        orginalScl = gameObject.transform.localScale;
+		originalPos = gameObject.transform.localPosition;
+        originalScale = gameObject.transform.localScale;
 		background = gameObject.transform.GetComponent<UISlicedSprite>();
-        orginalDepth = background.depth;
+        originalDepth = background.depth;
 	}
 
 	/// <summary>
@@ -53,9 +53,9 @@ public class GuiDrag : MonoBehaviour
             && Time.time - LastTouchTime > 0.5f)
         {
             LastTouchTime = 0;
-            background.depth = orginalDepth;
-            gameObject.transform.localPosition = orginalPos;
-            gameObject.transform.localScale = orginalScl;
+            background.depth = originalDepth;
+            gameObject.transform.localPosition = originalPos;
+            gameObject.transform.localScale = originalScale;
 
             //close BunEffectGroup
             BunTableController.Instance.endEffectGroup();
@@ -82,9 +82,9 @@ public class GuiDrag : MonoBehaviour
 			{
                 // Zeroing LastTouchTime stops Update from treating the released drag as timed out.
                 LastTouchTime = 0;
-				background.depth = orginalDepth;
-				gameObject.transform.localPosition = orginalPos;
-                gameObject.transform.localScale = orginalScl;
+				background.depth = originalDepth;
+				gameObject.transform.localPosition = originalPos;
+                gameObject.transform.localScale = originalScale;
                 //close BunEffectGroup
                 BunTableController.Instance.endEffectGroup();
 			}
@@ -99,26 +99,26 @@ public class GuiDrag : MonoBehaviour
 		 	if ((phase).Equals(PHASE_DOWN))
 		 	{
                LastTouchTime = Time.time;
-		 		Vector3 postion0 = (Vector3)ht[TOUCH_POSIT];
+		 		Vector3 touchPosition = (Vector3)ht[TOUCH_POSIT];
 		 		// The screen point is projected at depth 845 and then offset by (+90, +900) into
 		 		// the tool's local space.
-		 		Vector3 moveToGame = parentCamera.ScreenToWorldPoint(new Vector3(postion0.x, postion0.y, 845.0f));
+		 		Vector3 moveToGame = parentCamera.ScreenToWorldPoint(new Vector3(touchPosition.x, touchPosition.y, 845.0f));
 		 		gameObject.transform.localPosition
                      = new Vector3(moveToGame.x + 90, moveToGame.y + 900, gameObject.transform.localPosition.z);
                 // Scale is set from the stored original, so repeated moves stay at twice the size
                 // and do not compound.
-                gameObject.transform.localScale = orginalScl * 2;
+                gameObject.transform.localScale = originalScale * 2;
 
 		 	}
 
 		 	if ((phase).Equals(PHASE_STATION))
 		 	{
                 LastTouchTime = Time.time;
-		 		Vector3 postion0 = (Vector3)ht[TOUCH_POSIT];
-		 		Vector3 moveToGame = parentCamera.ScreenToWorldPoint(new Vector3(postion0.x, postion0.y, 845.0f));
+		 		Vector3 touchPosition = (Vector3)ht[TOUCH_POSIT];
+		 		Vector3 moveToGame = parentCamera.ScreenToWorldPoint(new Vector3(touchPosition.x, touchPosition.y, 845.0f));
 		 		gameObject.transform.localPosition
                      = new Vector3(moveToGame.x + 90, moveToGame.y + 900, gameObject.transform.localPosition.z);
-                gameObject.transform.localScale = orginalScl * 2;
+                gameObject.transform.localScale = originalScale * 2;
 		 	}
 		}
 	}
