@@ -68,12 +68,12 @@ public class GuiButton : GuiView
     {
         Rect press = new Rect(ViewRect);
 
-        float leftMagin = press.width * 0.1f;
-        float topMagin = press.height * 0.1f;
+        float leftMargin = press.width * 0.1f;
+        float topMargin = press.height * 0.1f;
         press.width = press.width * 1.2f;
         press.height = press.height * 1.2f;
-        press.x -= leftMagin;
-        press.y -= topMagin;
+        press.x -= leftMargin;
+        press.y -= topMargin;
 
         PressView.ReDraw(press);
     }
