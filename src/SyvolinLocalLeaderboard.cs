@@ -122,8 +122,7 @@ public class SyvolinLocalLeaderboard{
 		// Sort first so that only the lowest entries are cut. For example, 21 entries with a limit
 		// of 20 removes one from the end.
 		if(MyList.Count > maxRecordCount){ // 保存最高纪录
-			int realCount = MyList.Count;
-			MyList.RemoveRange(maxRecordCount, realCount-maxRecordCount);
+			MyList.RemoveRange(maxRecordCount, MyList.Count-maxRecordCount);
 		}
 	}
 	
@@ -145,8 +144,7 @@ public class SyvolinLocalLeaderboard{
 	
 	// 以设置的文件名载入数据 
 	public bool InitDataWithFileName(){
-		bool isExists = false;
-		isExists = FileIsExistsAtPath(filePathName); //保存文件在存在，加载数据
+		bool isExists = FileIsExistsAtPath(filePathName); //保存文件在存在，加载数据
 		// load data from this file.
 		if(isExists){
 			if(!LoadDataFromFile()){
@@ -216,11 +214,11 @@ public class SyvolinLocalLeaderboard{
 	// load data from xml file.
 	bool LoadDataFromFile(){
 		// read serialized object from file.
-		string stream = EasySave.loadString(shortFileName);
+		string xmlString = EasySave.loadString(shortFileName);
 		
 		try{
 			// If loading fails, MyList keeps its previous contents.
-			MyList = (List<LeaderboardItemRecord>)DeserializeObject(stream);
+			MyList = (List<LeaderboardItemRecord>)DeserializeObject(xmlString);
 		}
 		catch(Exception e){
 			Debug.LogError(e.Message);
