@@ -30,12 +30,12 @@ public class PanelLeaderboardController : MonoBehaviour {
 	void Update () {
 	}
 
-	void LoadRecordListByType(String strConstStr) {
+	void LoadRecordListByType(String fileName) {
 		foreach (Transform row in recordListRoot.transform) {
 			Destroy(row.gameObject);
 		}
 		recordListRoot.transform.DetachChildren();
-		SyvolinLocalLeaderboard board = new SyvolinLocalLeaderboard(strConstStr);
+		SyvolinLocalLeaderboard board = new SyvolinLocalLeaderboard(fileName);
 		for (int i = 0; i < board.MyList.Count; i++) {
 			GameObject row = (GameObject)Instantiate(prefabByItem);
 			row.transform.parent = recordListRoot.transform;
