@@ -12,20 +12,20 @@ public class ObjectOnMouseDownByTouchsOld : MonoBehaviour {
 
 	void Update ()
     {
-        int i = Camera.allCameras.Length ;
+        int cameraCount = Camera.allCameras.Length ;
 
-        for (int j = i - 1; j >= 0; j--)
+        for (int j = cameraCount - 1; j >= 0; j--)
         {
-            RaycastHit localRaycastHit = new RaycastHit();
+            RaycastHit hit = new RaycastHit();
             bool found_touch = false;
             for (int k = 0;k < Input.touchCount; k++)
             {
                 if (Input.GetTouch(k).phase.Equals(TouchPhase.Began))
                 {
-                    Ray ray = Camera.allCameras[j].ScreenPointToRay((Vector3)Input.GetTouch(k).position);
-                    if (Physics.Raycast(ray, out localRaycastHit, Camera.allCameras[j].farClipPlane, Camera.allCameras[j].cullingMask))
+                    Ray ray = Camera.allCameras[j].ScreenPointToRay(Input.GetTouch(k).position);
+                    if (Physics.Raycast(ray, out hit, Camera.allCameras[j].farClipPlane, Camera.allCameras[j].cullingMask))
                     {
-                        localRaycastHit.transform.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                        hit.transform.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
                         found_touch = true;
                         break;
                     }
