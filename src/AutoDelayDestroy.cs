@@ -1,16 +1,16 @@
 using UnityEngine;
 public class AutoDelayDestroy: MonoBehaviour {
-	float counter; 
+	float startTime; 
 	// Use this for initialization 
 	void Start ()
 	{ 
-		counter = Time.time; 
+		startTime = Time.time; 
 	} 
  
 	// Update is called once per frame 
 	void Update () 
 	{ 
-		if (Time.time - counter > 1)
+		if (Time.time - startTime > 1)
 		{
 			DestroyImmediate (this.gameObject); 
 		}  
