@@ -34,7 +34,7 @@ public class RecordItemController : MonoBehaviour
 	/// SetInfo can run before Awake, for example on an inactive row, so each label is looked up
 	/// again here when still null.
 	/// </summary>
-	public void SetInfo(int n, String uname, ulong score, DateTime date)
+	public void SetInfo(int rank, String uname, ulong score, DateTime date)
 	{
 		if (null == labNo) {
 			labNo = gameObject.transform.FindChild("Label-Item-No").GetComponent<UILabel>();
@@ -53,7 +53,7 @@ public class RecordItemController : MonoBehaviour
 		}
 		
 		// Rank 3 shows as "3.".
-		labNo.text = n.ToString() + ".";
+		labNo.text = rank.ToString() + ".";
 		labName.text = uname;
 		labScoreLevel.text = score.ToString();
 		// Date and time go on two lines, both formatted by the current culture.
