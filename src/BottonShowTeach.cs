@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drives the power-up hint overlay; only the first item flag that is set, not yet finished and
-/// allowed by isAniminaOver shows its dimmed cover, collider and hand.
+/// allowed by isAnimationOver shows its dimmed cover, collider and hand.
 /// </summary>
 public class BottonShowTeach : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class BottonShowTeach : MonoBehaviour
 	int hintState3 ;
 	int hintState4 ;
 	private string Currentscore = string.Empty;
-	public static bool isAniminaOver;//对话框总开关
+	public static bool isAnimationOver;//对话框总开关
 	public GameObject BlackCollider_OBj;
 	public GameObject Black_Obj;
 	public GameObject Tips_Obj;
@@ -48,7 +48,7 @@ public class BottonShowTeach : MonoBehaviour
 	public Texture2D tipsTexture4;
 	void Awake ()
 	{
-		isAniminaOver=false;
+		isAnimationOver=false;
 		isPast = false;
 	}
 
@@ -69,7 +69,7 @@ public class BottonShowTeach : MonoBehaviour
 		hintState4 = PlayerPrefs.GetInt ("s4", 0);
 		// Every branch switches all four colliders and hands, so leaving one out of a branch lets
 		// the previous item's objects stay active.
-		if (isItm1 && hintState1!=5 && isAniminaOver) {
+		if (isItm1 && hintState1!=5 && isAnimationOver) {
 			Colliders1.gameObject.SetActive (true);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (false);
@@ -102,7 +102,7 @@ public class BottonShowTeach : MonoBehaviour
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm2 && hintState2!=5 && isAniminaOver) {
+		} else if (isItm2 && hintState2!=5 && isAnimationOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (true);
 			Colliders3.gameObject.SetActive (false);
@@ -130,7 +130,7 @@ public class BottonShowTeach : MonoBehaviour
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm3 && hintState3!=5 && isAniminaOver) {
+		} else if (isItm3 && hintState3!=5 && isAnimationOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (true);
@@ -158,7 +158,7 @@ public class BottonShowTeach : MonoBehaviour
 				isPast=false;
 				Black_Obj.gameObject.SetActive (false);
 			}
-		} else if (isItm4 && hintState4!=5 && isAniminaOver) {
+		} else if (isItm4 && hintState4!=5 && isAnimationOver) {
 			Colliders1.gameObject.SetActive (false);
 			Colliders2.gameObject.SetActive (false);
 			Colliders3.gameObject.SetActive (false);

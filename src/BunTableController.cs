@@ -292,7 +292,7 @@ public class BunTableController : MonoBehaviour
 		if (LoadingController.runingBunCount == 0 && LoadingController.gameSize.rows == Const.SCREEN_ROWS_COUNT)
 			CheckTableBunEmpty();
 		//Tips
-		if (LoadingController.runingBunCount == 0 && LoadingController.lastMoveTime >= Const.TimeShowTIpsOfDie)
+		if (LoadingController.runingBunCount == 0 && LoadingController.lastMoveTime >= Const.TimeShowTipsOfDie)
 			SetTipsShow();		
 		
 	}

@@ -71,7 +71,7 @@ public class CoinDbo  {
 	/// 得到临时道具
 	/// </summary>
 	/// <returns></returns>
-    public ArrayList GeTemptTool() {
+    public ArrayList GetTempTool() {
 		ArrayList list = new ArrayList();
 		foreach(var item in EffectSetTemp) {
 			int toolNum = PlayerPrefs.GetInt(item.Key, 0);
@@ -224,7 +224,7 @@ public class CoinDbo  {
     /// 每日奖励
     /// </summary>
     /// <returns></returns>
-    public int DadilyCoinReward() {
+    public int DailyCoinReward() {
         string lastUseDay = PlayerPrefs.GetString(KEY_LAST_USE_DAY, string.Empty);
         if (!lastUseDay.Equals(string.Empty))
         {

@@ -67,12 +67,12 @@ internal static class Const
     public static Single TimeMoveToDelay                = 0.5f;     // 补充一行球后的延迟时间
     public static Single TimePushMove                   = 1.0f;     // Push启用后的可移动时间
     public static Single TimeShowTips                   = 5.0f;     // 显示灯泡的时间
-    public static Single TimeShowTIpsOfDie              = 1.2f;     // die tip togather with disable btn
-    public static Single TimeEffectDestoryDelay         = 1.0f;     // stop and delay 1s
+    public static Single TimeShowTipsOfDie              = 1.2f;     // die tip togather with disable btn
+    public static Single TimeEffectDestroyDelay         = 1.0f;     // stop and delay 1s
     public static Single TimeHidden                     = 0.6f;     // 隐藏模型素材的时间
 
     public static string FILE_LEVEL_STAR_DATA_NAME      = "Level_Star_Data_UI_Yse";
-    public static string FILE_LEVEL_FISRT_COIN = "File_Level_First_Coin";
+    public static string FILE_LEVEL_FIRST_COIN = "File_Level_First_Coin";
 }
 
 /// <summary>

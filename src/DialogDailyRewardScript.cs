@@ -13,7 +13,7 @@ public class DialogDailyRewardScript : MonoBehaviour
 	void Start () 
 	{
 		//积分够所以执行动画展示界面
-		int DailyRewardCoin = dbo.DadilyCoinReward();
+		int DailyRewardCoin = dbo.DailyCoinReward();
 		// The dialog shows only when there is a positive reward to display.
 		if (DailyRewardCoin>0)
 		{

@@ -222,7 +222,7 @@ public class GameLevelController : MonoBehaviour
 			if(null != goBtnMenu
 		   		&& LoadingController.gameStatus.playStatus == PlayStatus.Play)//滴答的时候不能进菜单
 			{
-				SyvolinHelper.CallAnimationOnClickWihtUIButton("Button_ShowMenu");
+				SyvolinHelper.CallAnimationOnClickWithUIButton("Button_ShowMenu");
 			}
 		}
 		else if(Input.GetKeyDown(KeyCode.Escape))
@@ -422,7 +422,7 @@ public class GameLevelController : MonoBehaviour
 		{
 			SetEnableFontCamera(true);
 			SetEnableMenuButton(true);
-			SyvolinHelper.CallAnimationOnClickWihtUIButton("Button-StageClear_Show");//直接让菜单出来
+			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-StageClear_Show");//直接让菜单出来
 		}
 
 		LoadingController.currentGameStageClearCount++;
@@ -854,7 +854,7 @@ public class GameLevelController : MonoBehaviour
 			
 			SetEnableFontCamera(true);
 			SetEnableMenuButton(true);
-			SyvolinHelper.CallAnimationOnClickWihtUIButton("Button-GameOver_Show");//流程播放
+			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-GameOver_Show");//流程播放
 		}
 		LoadingController.currentGameOverCount++;
 		if(LoadingController.currentGameOverCount % 3 == 0)
@@ -895,7 +895,7 @@ public class GameLevelController : MonoBehaviour
 
 		if(!panelGameMenu.activeSelf && LoadingController.gameStatus.playStatus == PlayStatus.Play)//这里效果太菜，一定要放在动画播报之前，不然字体快了一级不加
 		{
-			SyvolinHelper.CallAnimationOnClickWihtUIButton("Button-GameTable_Unload");
+			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-GameTable_Unload");
 			LoadingController.gameStatus.playStatus = PlayStatus.Pause;//别忘了播报动画之后里面会还原状态
 		}
 		LoadingController.currentGameStopCount++;

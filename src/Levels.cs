@@ -67,11 +67,11 @@ public class Levels : MonoBehaviour {
 		LoadingController.currentLevelPager = curPage;
 
 		// 第1次玩家登陆赠送100颗茧子
-		int isFirstCoin = PlayerPrefs.GetInt(Const.FILE_LEVEL_FISRT_COIN, 0);
+		int isFirstCoin = PlayerPrefs.GetInt(Const.FILE_LEVEL_FIRST_COIN, 0);
 		// The flag is set only after the coins are added. Once set, later visits skip the grant.
 		if(isFirstCoin == 0){
 			dbo.AddCoin(100);
-			PlayerPrefs.SetInt(Const.FILE_LEVEL_FISRT_COIN, 1);
+			PlayerPrefs.SetInt(Const.FILE_LEVEL_FIRST_COIN, 1);
 		}
 	}
 

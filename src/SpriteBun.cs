@@ -1273,8 +1273,8 @@ public class SpriteBun : MonoBehaviour
 		gameObject.transform.position += position;
 		gameObject.transform.localScale = localScale;
 		gameObject.SetActive(true);
-		// The effect object removes itself after TimeEffectDestoryDelay.
-		UnityEngine.Object.Destroy(gameObject, Const.TimeEffectDestoryDelay);
+		// The effect object removes itself after TimeEffectDestroyDelay.
+		UnityEngine.Object.Destroy(gameObject, Const.TimeEffectDestroyDelay);
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("Time", time);
 		hashtable.Add("LoopType", iTween.LoopType.none);

@@ -76,7 +76,7 @@ public sealed class SyvolinHelper
         return ScreenAspectRatio.AR_Unknown;
     }
 
-    public static void CallAnimationOnClickWihtUIButton( string buttonName )
+    public static void CallAnimationOnClickWithUIButton( string buttonName )
     {
         GameObject objButton = GameObject.Find( buttonName );
         if ( null != objButton )

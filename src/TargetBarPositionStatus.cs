@@ -24,7 +24,7 @@ public class TargetBarPositionStatus : MonoBehaviour {
 		{
 			// Setting the flag first makes this block run only once per level.
 			LoadingController.isTargetBarShow=true;
-			BottonShowTeach.isAniminaOver = true;
+			BottonShowTeach.isAnimationOver = true;
 			Teach.isShow = true;
 		}
 

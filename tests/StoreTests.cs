@@ -33,7 +33,7 @@ public class StoreTests : EngineTest
         Assert.Equal(2, dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BOMB));
         dbo.AddTool(CoinDbo.KEY_TOOL_STEP_TEMP, 1);
         dbo.ClearTempTools();
-        Assert.Empty(dbo.GeTemptTool());
+        Assert.Empty(dbo.GetTempTool());
         Assert.Equal(2, dbo.GetToolNumByName(CoinDbo.KEY_TOOL_BOMB));
     }
 
@@ -46,7 +46,7 @@ public class StoreTests : EngineTest
         Engine.Reset(dir);
         PlayerPrefs.SetString("last_day", "" + DateTime.Today.AddDays(-daysAgo).AddSeconds(daysAgo == 1 ? 86399 : 0));
         PlayerPrefs.SetInt("combo_day", combo);
-        Assert.Equal(reward, new CoinDbo().DadilyCoinReward());
+        Assert.Equal(reward, new CoinDbo().DailyCoinReward());
         Assert.Equal(Math.Max(reward, 0), Coins());
         Assert.Equal(comboAfter, PlayerPrefs.GetInt("combo_day"));
     }
