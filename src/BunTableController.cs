@@ -280,19 +280,19 @@ public class BunTableController : MonoBehaviour
 		LoadingController.lastMoveTime +=  Time.deltaTime;
 
 		//Fall
-		if (LoadingController.runingBunCount == 0)
+		if (LoadingController.runningBunCount == 0)
 			CheckTableBunFall();
 		//Left
-		if (LoadingController.runingBunCount == 0)
+		if (LoadingController.runningBunCount == 0)
 			CheckTableBunLeft();
 		//Move Screen
-		if (LoadingController.runingBunCount == 0 && LoadingController.gameSize.rows > Const.SCREEN_ROWS_COUNT)
+		if (LoadingController.runningBunCount == 0 && LoadingController.gameSize.rows > Const.SCREEN_ROWS_COUNT)
 			ScrollTableScreen();		
 		//Awake Bottom
-		if (LoadingController.runingBunCount == 0 && LoadingController.gameSize.rows == Const.SCREEN_ROWS_COUNT)
+		if (LoadingController.runningBunCount == 0 && LoadingController.gameSize.rows == Const.SCREEN_ROWS_COUNT)
 			CheckTableBunEmpty();
 		//Tips
-		if (LoadingController.runingBunCount == 0 && LoadingController.lastMoveTime >= Const.TimeShowTipsOfDie)
+		if (LoadingController.runningBunCount == 0 && LoadingController.lastMoveTime >= Const.TimeShowTipsOfDie)
 			SetTipsShow();		
 		
 	}

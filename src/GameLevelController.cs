@@ -234,14 +234,14 @@ public class GameLevelController : MonoBehaviour
 		}
 		
 		if(LoadingController.gameStatus.playStatus == PlayStatus.Die 
-			&& LoadingController.runingBunCount == 0)//一轮计算结束后，这个已经死掉了，可能会飘下去，等到完成了以后，再出提示
+			&& LoadingController.runningBunCount == 0)//一轮计算结束后，这个已经死掉了，可能会飘下去，等到完成了以后，再出提示
 		{
 			OnGameOver();
 			LoadingController.gameStatus.playStatus = PlayStatus.Failed;
 		}
 
 		
-		if(LoadingController.gameStatus.playStatus == PlayStatus.Play && LoadingController.runingBunCount == 0)
+		if(LoadingController.gameStatus.playStatus == PlayStatus.Play && LoadingController.runningBunCount == 0)
 		{
 			bool allGoalsMet = true;
 			foreach(TargetValue tv in LoadingController.gameTarget.List)
@@ -355,7 +355,7 @@ public class GameLevelController : MonoBehaviour
 		}
 	}
 
-	public void SetEnableFontCamera(bool isEnabled)
+	public void SetEnableFrontCamera(bool isEnabled)
 	{
 		GameObject goUIRootC3DF = GameObject.Find("Camera-UIRoot3D-Front");
 		if(null != goUIRootC3DF)//相当于关闭菜单
@@ -368,7 +368,7 @@ public class GameLevelController : MonoBehaviour
 		}
 	}
 	
-	public bool GetFontCameraEnable()
+	public bool GetFrontCameraEnable()
 	{
 		GameObject goUIRootC3DF = GameObject.Find("Camera-UIRoot3D-Front");
 		if(null != goUIRootC3DF)//相当于关闭菜单
@@ -420,7 +420,7 @@ public class GameLevelController : MonoBehaviour
 		SetGameStars();
 		if(!panelStageClear.activeSelf)
 		{
-			SetEnableFontCamera(true);
+			SetEnableFrontCamera(true);
 			SetEnableMenuButton(true);
 			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-StageClear_Show");//直接让菜单出来
 		}
@@ -567,7 +567,7 @@ public class GameLevelController : MonoBehaviour
 	
 	public void OnGameTableLoaded()
 	{
-		SetEnableFontCamera(false);
+		SetEnableFrontCamera(false);
 		StartCoroutine(SetEnableMainButtonByDelay(true,2f));
 
 	}
@@ -816,12 +816,12 @@ public class GameLevelController : MonoBehaviour
 		StartCoroutine(setShadeBackGround());
 		
 		LoadingController.gameStatus.playStatus = PlayStatus.Play;
-		SetEnableFontCamera(true);
+		SetEnableFrontCamera(true);
 	}
 	
 	public void OnPayForStepTipClosed()
 	{
-		SetEnableFontCamera(false);
+		SetEnableFrontCamera(false);
 		
 		StartCoroutine(setShadeBackGround());
 		panelStepTip.transform.position = new Vector3(-4000,0f,831);
@@ -831,7 +831,7 @@ public class GameLevelController : MonoBehaviour
 
 	public void OnBuyForCoinsTipClosed()
 	{
-		SetEnableFontCamera(false);
+		SetEnableFrontCamera(false);
 		StartCoroutine(setShadeBackGround());
 		panelBuyCoins.transform.position = new Vector3(-4000,0f,831);
 		
@@ -852,7 +852,7 @@ public class GameLevelController : MonoBehaviour
 			UILabel totalScoreL = panelGameOver.transform.Find("TotalStarNumber").GetComponent<UILabel>();
 			totalScoreL.text = LoadingController.gameStatus.totalScore.ToString();//总分
 			
-			SetEnableFontCamera(true);
+			SetEnableFrontCamera(true);
 			SetEnableMenuButton(true);
 			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-GameOver_Show");//流程播放
 		}
@@ -970,7 +970,7 @@ public class GameLevelController : MonoBehaviour
 		BunTableController.Instance.StartGameTable();
 
 		LoadingController.stepBuyCount = Const.BUY_STEP_COUNT;
-		LoadingController.runingBunCount = 0;
+		LoadingController.runningBunCount = 0;
 		LoadingController.curRowIndex = 0;
 		gameOver=true;
 

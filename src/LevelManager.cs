@@ -93,7 +93,7 @@ public class LevelManager : MonoBehaviour
     private float touchTime = 0;
 
     public static List<int> tmpUnlockedSubLevel = new List<int>();
-    public static int totalStart = 0;
+    public static int totalStar = 0;
 
     private bool isDefaultScrolled = false;
 
@@ -770,14 +770,14 @@ public class LevelManager : MonoBehaviour
         if (starsString != string.Empty)
         {
             starNumbers.Clear();
-            totalStart = 0;
+            totalStar = 0;
             string[] stars = starsString.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < stars.Length; i++)
             {
                 int starCount = int.Parse(stars[i]);
                 starNumbers.Add(starCount);
-                totalStart += starCount;
+                totalStar += starCount;
             }
         }
 
@@ -1062,7 +1062,7 @@ public class LevelManager : MonoBehaviour
         bigStarRect.height = bigStarRect.width;
 
         bigStarRect.y = Screen.height * 0.045f + (dY + subLevelButtonWidth) * 5 + dY + Screen.height * 0.05f;
-        int starTotal = totalStart;
+        int starTotal = totalStar;
 
         int starOnes = starTotal % 100 % 10;
         int starTens = Mathf.FloorToInt(starTotal / 10) % 10;

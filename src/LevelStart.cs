@@ -11,14 +11,14 @@ public class LevelStart
         LevelsStore ls = new LevelsStore();
         int unlockLevel = 0;
         LevelManager.starNumbers.Clear();
-        LevelManager.totalStart = 0;
+        LevelManager.totalStar = 0;
         for (int i = 0; i < LevelManager.maxSubLevels[LevelManager.clickedLevel]; i++)
         {
             int star = ls.GetLevelDataItem(i).star;
             if (star > 0)
             {
                 unlockLevel++;
-                LevelManager.totalStart += star;
+                LevelManager.totalStar += star;
             }
             LevelManager.starNumbers.Add(star);
         }

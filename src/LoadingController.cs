@@ -11,7 +11,7 @@ public class LoadingController  : MonoBehaviour{
     public static GameSizeItem gameSize = new GameSizeItem();
 
     public static Target gameTarget = new Target();
-    public static int runingBunCount = 0; //飞行的BUN数量 ，用来控制退出的机会
+    public static int runningBunCount = 0; //飞行的BUN数量 ，用来控制退出的机会
 
     public static int maxRowIndex = 0;
     public static int curRowIndex = 0;
@@ -32,7 +32,7 @@ public class LoadingController  : MonoBehaviour{
 
     public static float durationGameTime = 0f;
 
-    public static Vector3 normalScreenPostion = new Vector3(0f, 0f, 0f);
+    public static Vector3 normalScreenPosition = new Vector3(0f, 0f, 0f);
     public static int currentCoinBuyUse = 0;
     public static int currentLevelPager = 1;
     public static int stepBuyCount = 0;

@@ -100,11 +100,11 @@ public class SpriteBun : MonoBehaviour
 			this.bunStatus = value;
 			if (oldStatus == BunStatus.Yes && value != BunStatus.Yes)
 			{
-				LoadingController.runingBunCount++;
+				LoadingController.runningBunCount++;
 			}
 			if (oldStatus != BunStatus.Born && oldStatus != BunStatus.Yes && value == BunStatus.Yes)
 			{
-				LoadingController.runingBunCount--;
+				LoadingController.runningBunCount--;
 			}
 		}
 	}

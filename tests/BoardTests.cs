@@ -46,7 +46,7 @@ public class BoardTests : EngineTest
 
     static void AssertAtRest()
     {
-        Assert.Equal(0, LoadingController.runingBunCount);
+        Assert.Equal(0, LoadingController.runningBunCount);
         for (int x = 0; x < 8; x++)
             for (int y = LoadingController.curRowIndex; y < LoadingController.gameSize.rows; y++)
                 Assert.Equal(BunStatus.Yes, Cell(x, y).Bun.Status);

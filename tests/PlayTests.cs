@@ -74,7 +74,7 @@ public class PlayTests : EngineTest
         show = Do("tap " + At(show, 0, 8), "wait 3", "show");
         Assert.Equal(4, LoadingController.curRowIndex);
         Assert.Contains("4 rows below the screen", show);
-        Assert.Equal(0, LoadingController.runingBunCount);
+        Assert.Equal(0, LoadingController.runningBunCount);
     }
 
     [Fact]
@@ -91,7 +91,7 @@ public class PlayTests : EngineTest
         Assert.Equal(new[] { "bun_green", "bun_orange" }, Board(show)[4].Skip(3).Take(2));
         Assert.Equal(20, LoadingController.rocketScore);
         Assert.Equal(20, LoadingController.bridScore);
-        Assert.Equal(0, LoadingController.runingBunCount);
+        Assert.Equal(0, LoadingController.runningBunCount);
 
         LoadingController.gameTarget.Set = TargetSet.Second;   // a time-limited level scores its hits too
         Pair(3, 4);
@@ -193,7 +193,7 @@ public class PlayTests : EngineTest
         Assert.DoesNotContain("Rocket: rocket_ready", show);
         Assert.Matches("goals Color Red ([3-9]|10)/12", show);
         Assert.DoesNotContain("bun_empty", show);
-        Assert.Equal(0, LoadingController.runingBunCount);
+        Assert.Equal(0, LoadingController.runningBunCount);
     }
 
     [Fact]
