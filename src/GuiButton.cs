@@ -8,7 +8,7 @@ public class GuiButton : GuiView
     public event OnClickListener OnClick;
 
     private GuiView pressView;
-    private Texture2D bacground;
+    private Texture2D background;
     private bool pressed;
 
     /// <summary>
@@ -21,18 +21,18 @@ public class GuiButton : GuiView
 
     public GuiView PressView { get { return pressView; } set { pressView = value; } }
 
-    public override Texture2D Bacground
+    public override Texture2D Background
     {
-        get { return base.Bacground; }
+        get { return base.Background; }
         // The pressed view shares the texture, so holding the button shows the same image, only
         // larger.
-        set { base.Bacground = value; PressView.Bacground = value; }
+        set { base.Background = value; PressView.Background = value; }
     }
 
     public void SetBackground(Texture2D texture)
     {
-        Bacground = texture;
-        PressView.Bacground = texture;
+        Background = texture;
+        PressView.Background = texture;
     }
 
     #region - Button View position -

@@ -10,7 +10,7 @@ public class GuiView
     private float top;
     private float right;
     private float bottom;
-    private Texture2D bacground;
+    private Texture2D background;
     private Rect viewRect = new Rect();
     private Rect margin = new Rect(0, 0, 0, 0);
 
@@ -39,7 +39,7 @@ public class GuiView
     public float Bottom { get { return bottom; } set { bottom = value; } }
     public Rect ViewRect { get { return viewRect; } set { viewRect = value; } }
     public Rect Margin { get { return margin; } set { margin = value; } }
-    public virtual Texture2D Bacground { get { return bacground; } set { bacground = value; } }
+    public virtual Texture2D Background { get { return background; } set { background = value; } }
 
     public virtual void ReDraw(float l, float t)
     {
@@ -76,7 +76,7 @@ public class GuiView
 
     public virtual void OnDraw()
     {
-        GUI.DrawTexture(ViewRect, Bacground);
+        GUI.DrawTexture(ViewRect, Background);
     }
 
     public virtual void MoveTo(Vector2 centerPos)

@@ -233,26 +233,26 @@ public class LevelManager : MonoBehaviour
     {
 
         shopBg = new GuiView(shopBabkground.width * realScale * 1.2f, shopBabkground.height * realScale * 1.5f);
-        shopBg.Bacground = shopBabkground;
+        shopBg.Background = shopBabkground;
 
         coinBar = new GuiView(coinBarBackground.width * realScale, coinBarBackground.height * realScale * 0.8f);
-        coinBar.Bacground = coinBarBackground;
+        coinBar.Background = coinBarBackground;
         coinBar.ReDraw(0, 0);
 
         CoinDbo coinDbo = new CoinDbo();
         totalCoinBar = CreateCoinBar(0, 0, coinDbo.CoinNum());
 
         shopBgView = new GuiView(shopBackground.width * realScale, shopBackground.height * realScale * 1.15f);
-        shopBgView.Bacground = shopBackground;
+        shopBgView.Background = shopBackground;
         shopBgView.ReDraw((Screen.width - shopBgView.Width) / 2, (Screen.height - shopBgView.Height) / 2);
 
         shopTitleView = new GuiView(shopTitle.width * realScale, shopTitle.height * realScale);
-        shopTitleView.Bacground = shopTitle;
+        shopTitleView.Background = shopTitle;
         shopTitleView.ReDraw(shopBgView.Left + (shopBgView.Width - shopTitleView.Width) / 2, shopBgView.Top + (shopTitleView.Height / 2));
 
         shopSureButton = new GuiButton(shopSure.width * realScale, shopSure.height * realScale);
         shopSureButton.ReDraw(shopBgView.Left + (shopBgView.Width - shopSureButton.Width) / 2, shopBgView.Bottom - shopSureButton.Height + Screen.height * 0.02f);
-        shopSureButton.Bacground = shopSure;
+        shopSureButton.Background = shopSure;
         shopSureButton.Tag = TAG_SHOP_SURE;
         shopSureButton.OnClick += OnButtonClickHandle;
 
@@ -283,7 +283,7 @@ public class LevelManager : MonoBehaviour
         chartLayout2.addView(CreateChartView("cart4"));
         chartLayout2.addView(CreateChartView("cart5"));
         GuiView arrow = new GuiView(shopArrow.width * realScale, shopArrow.height * realScale);
-        arrow.Bacground = shopArrow;
+        arrow.Background = shopArrow;
         arrow.Tag = "arrow";
         GuiView cart6 = CreateChartView("cart6");
         arrow.Margin = new Rect(0, (cart6.Height - arrow.Height)/2 , 0, 0);
@@ -326,7 +326,7 @@ public class LevelManager : MonoBehaviour
 
         freeButton = new GuiButton(integralButton.width * realScale, integralButton.height * realScale);
         freeButton.ReDraw(lastCart.Right - freeButton.Width, cart7.Bottom + Screen.height * 0.02f);
-        freeButton.Bacground = integralButton;
+        freeButton.Background = integralButton;
         freeButton.Tag = TAG_SHOP_INTEGRAL;
         freeButton.OnClick += OnButtonClickHandle;
 
@@ -335,49 +335,49 @@ public class LevelManager : MonoBehaviour
     private void ShopCoin()
     {
         shopBg = new GuiView(shopBabkground.width * realScale * 1.2f, shopBabkground.height * realScale * 1.5f);
-        shopBg.Bacground = shopBabkground;
+        shopBg.Background = shopBabkground;
 
         BuyCoinBgView = new GuiView(BuyCoinsBackGround.width * realScale, BuyCoinsBackGround.height * realScale);
-        BuyCoinBgView.Bacground = BuyCoinsBackGround;
+        BuyCoinBgView.Background = BuyCoinsBackGround;
         BuyCoinBgView.ReDraw((Screen.width - BuyCoinBgView.Width) / 2, (Screen.height - BuyCoinBgView.Height) / 2);
 
         BuyCoinTitleView = new GuiView(BuyCoinsTitle.width * realScale, BuyCoinsTitle.height * realScale);
-        BuyCoinTitleView.Bacground = BuyCoinsTitle;
+        BuyCoinTitleView.Background = BuyCoinsTitle;
         BuyCoinTitleView.ReDraw(BuyCoinBgView.Left + (BuyCoinBgView.Width - BuyCoinTitleView.Width) / 2, BuyCoinBgView.Top + BuyCoinTitleView.Height);
 
         buyCloseButton = new GuiButton(BuyCoinsCloseButton.width * realScale, BuyCoinsCloseButton.height * realScale);
         buyCloseButton.ReDraw(BuyCoinBgView.Right - buyCloseButton.Width + Screen.width * 0.01f, BuyCoinBgView.Top - Screen.width * 0.01f);
-        buyCloseButton.Bacground = BuyCoinsCloseButton;
+        buyCloseButton.Background = BuyCoinsCloseButton;
         buyCloseButton.Tag = TAG_BUYCLOSE;
         buyCloseButton.OnClick += OnButtonClickHandle;
 
         shopCoinLayout1 = CreateCoinBars(BuyCoinBgView.Left + Screen.width * 0.1f, BuyCoinTitleView.Bottom + Screen.height * 0.02f, 100);
         buyButton1 = new GuiButton(BuyCoinsBuyButton1.width * realScale, BuyCoinsBuyButton1.height * realScale);
         buyButton1.ReDraw(BuyCoinBgView.Right - buyButton1.Width - Screen.width * 0.1f, BuyCoinTitleView.Bottom + Screen.height * 0.02f);
-        buyButton1.Bacground = BuyCoinsBuyButton1;
+        buyButton1.Background = BuyCoinsBuyButton1;
         buyButton1.Tag = TAG_BUYCOIN1;
         buyButton1.OnClick += OnButtonClickHandle;
         
         shopCoinLayout2 = CreateCoinBars(BuyCoinBgView.Left + Screen.width * 0.1f, buyButton1.Bottom + Screen.height * 0.005f, 500);
         buyButton2 = new GuiButton(BuyCoinsBuyButton2.width * realScale, BuyCoinsBuyButton2.height * realScale);
         buyButton2.ReDraw(BuyCoinBgView.Right - buyButton2.Width - Screen.width * 0.1f, buyButton1.Bottom + Screen.height * 0.005f);
-        buyButton2.Bacground = BuyCoinsBuyButton2;
+        buyButton2.Background = BuyCoinsBuyButton2;
         buyButton2.Tag = TAG_BUYCOIN2;
         buyButton2.OnClick += OnButtonClickHandle;
 
         shopCoinLayout3 = CreateCoinBars(BuyCoinBgView.Left + Screen.width * 0.1f, buyButton2.Bottom + Screen.height * 0.005f, 1000);
         buyButton3 = new GuiButton(BuyCoinsBuyButton3.width * realScale, BuyCoinsBuyButton3.height * realScale);
         buyButton3.ReDraw(BuyCoinBgView.Right - buyButton3.Width - Screen.width * 0.1f, buyButton2.Bottom + Screen.height * 0.005f);
-        buyButton3.Bacground = BuyCoinsBuyButton3;
+        buyButton3.Background = BuyCoinsBuyButton3;
         buyButton3.Tag = TAG_BUYCOIN3;
         buyButton3.OnClick += OnButtonClickHandle;
 
         BuyDiscountView1 = new GuiView(BuyDiscount1.width * realScale, BuyDiscount1.height * realScale);
-        BuyDiscountView1.Bacground = BuyDiscount1;
+        BuyDiscountView1.Background = BuyDiscount1;
         BuyDiscountView1.ReDraw(buyButton2.Left - BuyDiscountView1.Width, buyButton2.Bottom - Screen.height * 0.03f);
 
         BuyDiscountView2 = new GuiView(BuyDiscount2.width * realScale, BuyDiscount2.height * realScale);
-        BuyDiscountView2.Bacground = BuyDiscount2;
+        BuyDiscountView2.Background = BuyDiscount2;
         BuyDiscountView2.ReDraw(buyButton3.Left - BuyDiscountView2.Width, buyButton3.Bottom - Screen.height * 0.03f);
     }
 
@@ -628,7 +628,7 @@ public class LevelManager : MonoBehaviour
     public GuiButton CreateProductView(Texture2D texture)
     {
         GuiButton guibtn = new GuiButton(texture.width * realScale * 0.4f, texture.height * realScale * 0.4f);
-        guibtn.Bacground = texture;
+        guibtn.Background = texture;
         guibtn.OnClick += OnButtonClickHandle;
         return guibtn;
     }
@@ -636,7 +636,7 @@ public class LevelManager : MonoBehaviour
     public GuiButton CreateProductView(Texture2D texture, float realScale)
     {
         GuiButton guibtn = new GuiButton(shopCart.width * realScale * 0.8f, shopCart.width * realScale * 0.8f);
-        guibtn.Bacground = texture;
+        guibtn.Background = texture;
         guibtn.OnClick += OnButtonClickHandle;
         return guibtn;
     }
@@ -647,7 +647,7 @@ public class LevelManager : MonoBehaviour
         GuiLinearLayout guiLayout = new GuiLinearLayout(l, t);
 
         GuiView v = new GuiView(shopCoin.width * realScale, shopCoin.height * realScale);
-        v.Bacground = shopCoin;
+        v.Background = shopCoin;
         v.Margin = new Rect(5 * realScale, 0, 0, 0);
         guiLayout.addView(v);
 
@@ -663,20 +663,20 @@ public class LevelManager : MonoBehaviour
         if (hundredsDigit > 0)
         {
             GuiView v1 = new GuiView(levelW, levelH);
-            v1.Bacground = levelIcons[hundredsDigit];
+            v1.Background = levelIcons[hundredsDigit];
             v1.Margin = r;
             guiLayout.addView(v1);
         }
         if (hundredsDigit != 0 || tensDigit != 0)
         {
             GuiView v1 = new GuiView(levelW, levelH);
-            v1.Bacground = levelIcons[tensDigit];
+            v1.Background = levelIcons[tensDigit];
             v1.Margin = r;
             guiLayout.addView(v1);
         }
 
         GuiView v2 = new GuiView(levelW, levelH);
-        v2.Bacground = levelIcons[onesDigit];
+        v2.Background = levelIcons[onesDigit];
         v2.Margin = r;
         guiLayout.addView(v2);
 
@@ -689,7 +689,7 @@ public class LevelManager : MonoBehaviour
         
         string currentCoin = string.Empty + total;
         GuiView coinView = new GuiView(coinBarCoin.width * realScale * 0.6f, coinBarCoin.height * realScale * 0.6f);
-        coinView.Bacground = coinBarCoin;
+        coinView.Background = coinBarCoin;
         coinView.Margin = new Rect(5 * realScale, (coinBar.Height - coinView.Height) / 2, 0, 0);
 
         float levelH = 0.8f * coinView.Height;
@@ -703,7 +703,7 @@ public class LevelManager : MonoBehaviour
         for (int i = 0; i < digits.Length; i++)
         {
             GuiView levelView = new GuiView(levelW * 0.85f, levelH * 0.85f);
-            levelView.Bacground = levelIcons[int.Parse(string.Empty + digits[i])];
+            levelView.Background = levelIcons[int.Parse(string.Empty + digits[i])];
             levelView.Margin = new Rect(0, (coinBar.Height - levelView.Height) / 2, 0, 0);
             lLayout.addView(levelView);
         }
@@ -716,7 +716,7 @@ public class LevelManager : MonoBehaviour
 
         string currentCoin = string.Empty + total;
         GuiView coinView = new GuiView(coinBarCoin.width * realScale * 0.6f, coinBarCoin.height * realScale * 0.6f);
-        coinView.Bacground = coinBarCoin;
+        coinView.Background = coinBarCoin;
         coinView.Margin = new Rect(5 * realScale, (coinBar.Height - coinView.Height) / 2, 0, 0);
 
         float levelH = 0.8f * coinView.Height;
@@ -730,7 +730,7 @@ public class LevelManager : MonoBehaviour
         for (int i = 0; i < digits.Length; i++)
         {
             GuiView levelView = new GuiView(levelW * 0.85f, levelH * 0.85f);
-            levelView.Bacground = levelIcons[int.Parse(string.Empty + digits[i])];
+            levelView.Background = levelIcons[int.Parse(string.Empty + digits[i])];
             levelView.Margin = new Rect(0, (coinBar.Height - levelView.Height) / 2, 0, 0);
             lLayout.addView(levelView);
         }
@@ -740,7 +740,7 @@ public class LevelManager : MonoBehaviour
 
     public GuiView CreateChartView(string tag)
     {
-        return new GuiView(shopCart.width * realScale, shopCart.height * realScale) { Bacground = shopCart, Tag = tag };
+        return new GuiView(shopCart.width * realScale, shopCart.height * realScale) { Background = shopCart, Tag = tag };
     }
 
 
