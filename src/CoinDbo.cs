@@ -9,8 +9,8 @@ using UnityEngine;
 public class CoinDbo  {
 
 	public static string KEY_TOTAL_COIN = "total_coin_key_s";
-    new private string KEY_LAST_USE_DAY = "last_day";
-    new private string KEY_COMBO_DAYS = "combo_day";
+    private string KEY_LAST_USE_DAY = "last_day";
+    private string KEY_COMBO_DAYS = "combo_day";
     public static string KEY_TOOL_DOUBLE = "num_double_buy";
     public static string KEY_TOOL_STEP = "num_step_buy";
     public static string KEY_TOOL_BOMB = "num_bomb_buy";

@@ -30,15 +30,15 @@ public class Levels : MonoBehaviour {
 		starNumbers.Clear();
 		scoreNumbers.Clear();
 		LevelsStore ls = new LevelsStore ();
-		int SST = 0;
+		int starTotal = 0;
 		unlockLevel = 0;
 		// unlockLevel counts the levels that have at least one star. It is not the highest level
-		// reached. SST adds up the stars, so at most 3 per level.
+		// reached. starTotal adds up the stars, so at most 3 per level.
 		for (int i = 0; i < 120; i++) {
 			LevelsStore.dataItem item = ls.GetLevelDataItem(i);
 			if(item.star > 0) {
 				unlockLevel ++;
-				SST += item.star;
+				starTotal += item.star;
 			}
 
 			starNumbers.Add(item.star);
@@ -48,7 +48,7 @@ public class Levels : MonoBehaviour {
 		// 360/360
 		UILabel labelStar = GameObject.Find ("label_star").GetComponent<UILabel> ();
 		// 360 is 120 levels times 3 stars.
-		labelStar.text = SST.ToString () + "/360";
+		labelStar.text = starTotal.ToString () + "/360";
 
 		// 显示茧子
 		CoinDbo dbo = new CoinDbo ();
