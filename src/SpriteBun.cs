@@ -1148,20 +1148,17 @@ public class SpriteBun : MonoBehaviour
 
 	private void OnRebornMoveCompleted(GameObject go)
 	{
-		SpriteBun component = go.GetComponent<SpriteBun>();
-		component.Status = BunStatus.Reborned;
+		go.GetComponent<SpriteBun>().Status = BunStatus.Reborned;
 	}
 
 	private void OnFallMoveCompleted(GameObject go)
 	{
-		SpriteBun component = go.GetComponent<SpriteBun>();
-		component.Status = BunStatus.Falled;
+		go.GetComponent<SpriteBun>().Status = BunStatus.Falled;
 	}
 
 	private void OnLeftMoveCompleted(GameObject go)
 	{
-		SpriteBun component = go.GetComponent<SpriteBun>();
-		component.Status = BunStatus.Lefed;
+		go.GetComponent<SpriteBun>().Status = BunStatus.Lefed;
 	}
 
 	private void MoveOnCompleted(GameObject go)
@@ -1288,8 +1285,7 @@ public class SpriteBun : MonoBehaviour
 
 	private void AniDestroyBunCompleted(GameObject go)
 	{
-		SpriteBun component = go.GetComponent<SpriteBun>();
-		component.Status = BunStatus.Died;
+		go.GetComponent<SpriteBun>().Status = BunStatus.Died;
 	}
 
 	/// <summary>
