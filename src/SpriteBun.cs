@@ -1106,39 +1106,38 @@ public class SpriteBun : MonoBehaviour
 	private void MoveToPosition(SpriteBun me, Vector3 target, BunStatus status, iTween.EaseType iType, float moveTime)
 	{
 		Vector3 position = me.transform.position;
-		Vector3 b = target;
-		Vector3[] array = new Vector3[]
+		Vector3[] path = new Vector3[]
 		{
 			position,
-			(position + b) / 2f,
-			b
+			(position + target) / 2f,
+			target
 		};
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("Time", moveTime);
-		hashtable.Add("LoopType", iTween.LoopType.none);
-		hashtable.Add("EaseType", iType);
+		Hashtable moveArgs = new Hashtable();
+		moveArgs.Add("Time", moveTime);
+		moveArgs.Add("LoopType", iTween.LoopType.none);
+		moveArgs.Add("EaseType", iType);
 		switch (status)
 		{
 		case BunStatus.Fall:
-			hashtable.Add("OnComplete", "OnFallMoveCompleted");
+			moveArgs.Add("OnComplete", "OnFallMoveCompleted");
 			break;
 		case BunStatus.Left:
-			hashtable.Add("OnComplete", "OnLeftMoveCompleted");
+			moveArgs.Add("OnComplete", "OnLeftMoveCompleted");
 			break;
 		case BunStatus.Reborn:
-			hashtable.Add("OnComplete", "OnRebornMoveCompleted");
+			moveArgs.Add("OnComplete", "OnRebornMoveCompleted");
 			break;
 		case BunStatus.BugingVertical:
-			hashtable.Add("OnComplete", "OnBugMoveComplete");
+			moveArgs.Add("OnComplete", "OnBugMoveComplete");
 			break;
 		default:
-			hashtable.Add("OnComplete", "MoveOnCompleted");
+			moveArgs.Add("OnComplete", "MoveOnCompleted");
 			break;
 		}
-		hashtable.Add("OnCompleteTarget", base.gameObject);
-		hashtable.Add("OnCompleteParams", me.transform.gameObject);
-		hashtable.Add("path", array);
-		iTween.MoveTo(me.transform.gameObject, hashtable);
+		moveArgs.Add("OnCompleteTarget", base.gameObject);
+		moveArgs.Add("OnCompleteParams", me.transform.gameObject);
+		moveArgs.Add("path", path);
+		iTween.MoveTo(me.transform.gameObject, moveArgs);
 	}
 
 	public void OnBugMoveComplete()
