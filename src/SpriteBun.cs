@@ -644,14 +644,14 @@ public class SpriteBun : MonoBehaviour
 	public void OnBunReborn()
 	{
 		base.transform.localScale = BunTableController.normalScaleVector3;
-		// The integer overload of Random.Range excludes the upper bound, so num is 1 to 5, one of
+		// The integer overload of Random.Range excludes the upper bound, so colourType is 1 to 5, one of
 		// five colour types.
-		int num = UnityEngine.Random.Range(1, 6);
-		if (num > 5)
+		int colourType = UnityEngine.Random.Range(1, 6);
+		if (colourType > 5)
 		{
-			num = 5;
+			colourType = 5;
 		}
-		this.Type = new TypeSet(BunEffect.Bun, (BunType)num, BunAction.Move, 0);
+		this.Type = new TypeSet(BunEffect.Bun, (BunType)colourType, BunAction.Move, 0);
 		this.SetBunImage();
 		// Reborning is a waiting status, so Update does nothing until the move callback sets
 		// Reborned.
