@@ -582,37 +582,37 @@ public class SpriteBun : MonoBehaviour
 		GridCell rowStartCell = BunTableController.Instance.GetGridCellByXY(0, this.Y);
 		GridCell rowEndCell = BunTableController.Instance.GetGridCellByXY(7, this.Y);
 		Vector3 position = rowStartCell.Bun.transform.position;
-		Vector3 position2 = rowEndCell.Bun.transform.position;
+		Vector3 rowEndPosition = rowEndCell.Bun.transform.position;
 		position = new Vector3(position.x - 20f, position.y - 20f, position.z);
-		position2 = new Vector3(position2.x - 20f, position2.y - 20f, position2.z);
-		float x = BunTableController.Instance.GetGridCellByXY(0, curRowIndex).Bun.transform.position.x;
-		float x2 = BunTableController.Instance.GetGridCellByXY(1, curRowIndex).Bun.transform.position.x;
+		rowEndPosition = new Vector3(rowEndPosition.x - 20f, rowEndPosition.y - 20f, rowEndPosition.z);
+		float firstCellX = BunTableController.Instance.GetGridCellByXY(0, curRowIndex).Bun.transform.position.x;
+		float secondCellX = BunTableController.Instance.GetGridCellByXY(1, curRowIndex).Bun.transform.position.x;
 		// Half the horizontal spacing of two neighbouring cells in the current row; the second
 		// ball is shifted by this and moved to z -5.
-		float num = Mathf.Abs((x - x2) / 2f);
-		Vector3 vector = new Vector3(num, num, -5f);
+		float halfSpacing = Mathf.Abs((firstCellX - secondCellX) / 2f);
+		Vector3 secondBallOffset = new Vector3(halfSpacing, halfSpacing, -5f);
 		Vector3 localScale = new Vector3(20f, 20f, 20f);
 		GameObject original = Resources.Load("mask ball 17") as GameObject;
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(original);
 		gameObject.transform.position = position;
 		gameObject.transform.localScale = localScale;
 		gameObject.SetActive(true);
-		BunTableController.Instance.DoPushEffectFromLeft(gameObject, position2, this.X, this.Y);
+		BunTableController.Instance.DoPushEffectFromLeft(gameObject, rowEndPosition, this.X, this.Y);
 		GridCell belowEndCell = BunTableController.Instance.GetGridCellByXY(7, this.Y - 1);
 		GridCell belowStartCell = BunTableController.Instance.GetGridCellByXY(0, this.Y - 1);
 		// The second ball is made only when a row below exists.
 		if (belowEndCell != null)
 		{
-			Vector3 position3 = belowEndCell.Bun.transform.position;
-			Vector3 position4 = belowStartCell.Bun.transform.position;
-			position3 = new Vector3(position3.x + 20f, position3.y - 20f, position.z);
-			position4 = new Vector3(position4.x + 20f, position4.y - 20f, position2.z);
-			GameObject original2 = Resources.Load("mask ball 17") as GameObject;
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(original2);
-			gameObject2.transform.position = position3;
-			gameObject2.transform.position += vector;
-			gameObject2.transform.localScale = localScale;
-			gameObject2.SetActive(true);
+			Vector3 belowEndPosition = belowEndCell.Bun.transform.position;
+			Vector3 belowStartPosition = belowStartCell.Bun.transform.position;
+			belowEndPosition = new Vector3(belowEndPosition.x + 20f, belowEndPosition.y - 20f, position.z);
+			belowStartPosition = new Vector3(belowStartPosition.x + 20f, belowStartPosition.y - 20f, rowEndPosition.z);
+			GameObject secondBallPrefab = Resources.Load("mask ball 17") as GameObject;
+			GameObject secondBall = (GameObject)UnityEngine.Object.Instantiate(secondBallPrefab);
+			secondBall.transform.position = belowEndPosition;
+			secondBall.transform.position += secondBallOffset;
+			secondBall.transform.localScale = localScale;
+			secondBall.SetActive(true);
 			int y = this.Y;
 			// With no row below, the target row becomes the one above instead.
 			if (y - 1 >= 0)
@@ -623,7 +623,7 @@ public class SpriteBun : MonoBehaviour
 			{
 				y++;
 			}
-			base.StartCoroutine(BunTableController.Instance.DoPushEffectFromRight(gameObject2, position4, this.X, y));
+			base.StartCoroutine(BunTableController.Instance.DoPushEffectFromRight(secondBall, belowStartPosition, this.X, y));
 		}
 	}
 
