@@ -1293,79 +1293,79 @@ public class SpriteBun : MonoBehaviour
 	/// </summary>
 	public void SetBunImage()
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string spriteName = string.Empty;
+		string cornerName = string.Empty;
 		BunTableController.Instance.setFrameBackground(this.X, this.Y, false);
 		// Mud draws a plain coloured bun and lets the frame show the mud.
 		if (this.Type.Effect == BunEffect.Mud)
 		{
 			BunTableController.Instance.SetFrameType(this.X, this.Y, this.Type);
-			text = "Bun_" + this.Type.Set.ToString();
+			spriteName = "Bun_" + this.Type.Set.ToString();
 		}
 		else if (this.Type.Effect == BunEffect.Counter)
 		{
 			// Counter pieces show the remaining count as the corner image, e.g. "3"; at zero the
 			// corner falls back to bun_empty.
-			text = "Counter_" + this.Type.Set.ToString();
-			text2 = string.Empty;
+			spriteName = "Counter_" + this.Type.Set.ToString();
+			cornerName = string.Empty;
 			if (this.Type.Count > 0)
 			{
-				text2 = this.Type.Count.ToString();
+				cornerName = this.Type.Count.ToString();
 			}
 		}
 		else if (this.Type.Effect > BunEffect.Brid)
 		{
-			text = "Bun_" + this.Type.Set.ToString();
-			text2 = this.Type.Effect.ToString();
+			spriteName = "Bun_" + this.Type.Set.ToString();
+			cornerName = this.Type.Effect.ToString();
 			if (this.Type.Count > 0)
 			{
-				text2 = text2 + "_" + this.Type.Count.ToString();
+				cornerName = cornerName + "_" + this.Type.Count.ToString();
 			}
 		}
 		else
 		{
-			text = this.Type.Effect.ToString();
+			spriteName = this.Type.Effect.ToString();
 			if (this.Type.Effect == BunEffect.Pet)
 			{
 				// Pets pick one of three sprites at random each redraw.
 				switch (UnityEngine.Random.Range(0, 3))
 				{
 				case 0:
-					text = "pet_move";
+					spriteName = "pet_move";
 					break;
 				case 2:
-					text = "pet2_move";
+					spriteName = "pet2_move";
 					break;
 				case 1:
-					text = "pet3_move";
+					spriteName = "pet3_move";
 					break;
 				}
 			}
 			else if (this.Type.Set == BunType.Other)
 			{
-				text = text + "_" + this.Type.Action.ToString();
+				spriteName = spriteName + "_" + this.Type.Action.ToString();
 			}
 			else
 			{
-				text = text + "_" + this.Type.Set.ToString();
+				spriteName = spriteName + "_" + this.Type.Set.ToString();
 			}
 			if (this.Type.Count > 0)
 			{
-				text = text + "_" + this.Type.Count.ToString();
+				spriteName = spriteName + "_" + this.Type.Count.ToString();
 			}
 		}
-		text = text.ToLower();
-		text2 = text2.ToLower();
+		spriteName = spriteName.ToLower();
+		cornerName = cornerName.ToLower();
 		if (null == this.BunSprite)
 		{
 			this.BunSprite = base.gameObject.GetComponent<tk2dSprite>();
 		}
 		if (null != this.BunSprite)
 		{
-			this.BunSprite.SwitchCollectionAndSprite(this.BunSprite.collection, this.BunSprite.GetSpriteIdByName(text));
+			this.BunSprite.SwitchCollectionAndSprite(this.BunSprite.collection, this.BunSprite.GetSpriteIdByName(spriteName));
 		}
 		this.BunSprite.color = new Color(255f, 255f, 255f, 254f);
-		this.SetBunFaceImage(text2);
+		this.SetBunFaceImage(cornerName);
 	}
 
 	public void setFrameImage(bool isSet)
