@@ -1177,25 +1177,25 @@ public class SpriteBun : MonoBehaviour
 		{
 			return;
 		}
-		string text = string.Empty;
+		string effectName = string.Empty;
 		Vector3 position = new Vector3(0f, 0f, -2f);
 		Vector3 localScale = base.transform.localScale;
-		text = "Explosion_Snow";
+		effectName = "Explosion_Snow";
 		if (bun.Type.Effect == BunEffect.Bomb)
 		{
-			text = "Bomb 1";
+			effectName = "Bomb 1";
 			position += new Vector3(0f, 0f, -25f);
 			localScale = new Vector3(80f, 80f, 80f);
 		}
 		if (bun.Type.Effect == BunEffect.Cross)
 		{
-			text = "BigCrossThunder";
+			effectName = "BigCrossThunder";
 			position += new Vector3(0f, 0f, -25f);
 			localScale = new Vector3(3f, 3f, 3f);
 		}
 		if (bun.Type.Effect == BunEffect.Brid)
 		{
-			text = "BigVertical";
+			effectName = "BigVertical";
 			position += new Vector3(0f, 0f, 0f);
 			localScale = new Vector3(3f, 3f, 3f);
 		}
@@ -1203,7 +1203,7 @@ public class SpriteBun : MonoBehaviour
 		// and scale.
 		if (bun.Type.Effect == BunEffect.Counter || bun.Type.Effect == BunEffect.Wood || bun.Type.Effect == BunEffect.Cage)
 		{
-			text = "Explosion_Snow";
+			effectName = "Explosion_Snow";
 			position += new Vector3(0f, 0f, -10f);
 			localScale = new Vector3(1f, 1f, 1f);
 		}
@@ -1214,56 +1214,56 @@ public class SpriteBun : MonoBehaviour
 			switch (bun.Type.Set)
 			{
 			case BunType.Blue:
-				text = "Ballon";
+				effectName = "Ballon";
 				break;
 			case BunType.Green:
-				text = "Ballon";
+				effectName = "Ballon";
 				break;
 			case BunType.Orange:
-				text = "Ballon";
+				effectName = "Ballon";
 				break;
 			case BunType.Purple:
-				text = "Ballon";
+				effectName = "Ballon";
 				break;
 			case BunType.Red:
-				text = "Ballon";
+				effectName = "Ballon";
 				break;
 			}
 		}
 		if (bun.Type.Effect == BunEffect.Pet)
 		{
 			position += new Vector3(0f, 0f, -10f);
-			text = "ring_red";
+			effectName = "ring_red";
 		}
 		if (bun.Type.Effect == BunEffect.Guid || bun.Type.Effect == BunEffect.Grass || bun.Type.Effect == BunEffect.Bug)
 		{
 			position += new Vector3(0f, 0f, -10f);
-			text = "ring_ice";
+			effectName = "ring_ice";
 		}
 		if (bun.Type.Effect == BunEffect.Bun)
 		{
 			if (bun.Type.Set == BunType.Blue)
 			{
-				text = "NumberFlare";
+				effectName = "NumberFlare";
 			}
 			if (bun.Type.Set == BunType.Green)
 			{
-				text = "NumberFlare";
+				effectName = "NumberFlare";
 			}
 			if (bun.Type.Set == BunType.Purple)
 			{
-				text = "NumberFlare";
+				effectName = "NumberFlare";
 			}
 			if (bun.Type.Set == BunType.Red)
 			{
-				text = "NumberFlare";
+				effectName = "NumberFlare";
 			}
 			if (bun.Type.Set == BunType.Orange)
 			{
-				text = "NumberFlare";
+				effectName = "NumberFlare";
 			}
 		}
-		GameObject original = Resources.Load(text) as GameObject;
+		GameObject original = Resources.Load(effectName) as GameObject;
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(original);
 		gameObject.transform.position = bun.transform.position;
 		gameObject.transform.position += position;
