@@ -1264,13 +1264,13 @@ public class SpriteBun : MonoBehaviour
 			}
 		}
 		GameObject original = Resources.Load(effectName) as GameObject;
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(original);
-		gameObject.transform.position = bun.transform.position;
-		gameObject.transform.position += position;
-		gameObject.transform.localScale = localScale;
-		gameObject.SetActive(true);
+		GameObject effect = (GameObject)UnityEngine.Object.Instantiate(original);
+		effect.transform.position = bun.transform.position;
+		effect.transform.position += position;
+		effect.transform.localScale = localScale;
+		effect.SetActive(true);
 		// The effect object removes itself after TimeEffectDestroyDelay.
-		UnityEngine.Object.Destroy(gameObject, Const.TimeEffectDestroyDelay);
+		UnityEngine.Object.Destroy(effect, Const.TimeEffectDestroyDelay);
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("Time", time);
 		hashtable.Add("LoopType", iTween.LoopType.none);
