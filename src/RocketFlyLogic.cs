@@ -7,7 +7,7 @@ public class RocketFlyLogic : MonoBehaviour
 {               
 	private SpriteBun targetBun ; 
     
-    private Vector3 orginalPos ;    
+    private Vector3 originalPos ;    
 
 	private Vector3 orginalScale ;
     
@@ -36,7 +36,7 @@ public class RocketFlyLogic : MonoBehaviour
     void Start ()
     {
         
-        orginalPos = this.gameObject.transform.localPosition ;
+        originalPos = this.gameObject.transform.localPosition ;
 
 		this.gameObject.transform.localScale = this.gameObject.transform.localScale * 2f;
     }
@@ -84,7 +84,7 @@ public class RocketFlyLogic : MonoBehaviour
         velocity *= currentVelocity ;
         currentDistance += velocity ;
         
-        this.gameObject.transform.localPosition = new Vector3(targetPos.x , orginalPos.y - currentDistance , 831) ;
+        this.gameObject.transform.localPosition = new Vector3(targetPos.x , originalPos.y - currentDistance , 831) ;
                 
         if(currentDistance >= targetDistance)
         {            
@@ -99,7 +99,7 @@ public class RocketFlyLogic : MonoBehaviour
             
             velocity = 1f;
             
-		  	this.gameObject.transform.localPosition = orginalPos ;
+		  	this.gameObject.transform.localPosition = originalPos ;
 		 	
 			
 			BunTableController.Instance.PlayRocketbomb();
