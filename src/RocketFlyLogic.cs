@@ -9,7 +9,7 @@ public class RocketFlyLogic : MonoBehaviour
     
     private Vector3 originalPos ;    
 
-	private Vector3 orginalScale ;
+	private Vector3 originalScale ;
     
     private Vector3 targetPos ;
     
